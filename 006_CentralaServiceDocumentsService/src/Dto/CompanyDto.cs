@@ -1,0 +1,7 @@
+namespace CentralaService.DocumentsService.Dto
+{
+    public class CompanyDto
+    {
+        public string Guid { get; set; }
+    }
+}

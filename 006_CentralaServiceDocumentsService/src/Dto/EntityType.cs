@@ -1,0 +1,8 @@
+namespace CentralaService.DocumentsService.Dto
+{
+    public enum EntityType
+    {
+        Document,
+        Order
+    }
+}

@@ -1,0 +1,11 @@
+namespace CentralaService.DocumentsService.Dto
+{
+    public class ProductDto
+    {
+        public string GroupIndex { get; set; }
+
+        public string ArticleIndex { get; set; }
+
+        public string PluCode { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace CentralaService.DocumentsService.Dto
+{
+    public enum ReferencePositionType
+    {
+        OrderPos,
+        FinancialPos,
+        WarehousePos,
+        SourcePos,
+        ReturnOrderPos,
+        SourceOrderPos
+    }
+}

@@ -1,0 +1,7 @@
+namespace CentralaService.DocumentsService.Dto
+{
+    public enum TransferSourceType
+    {
+        Store
+    }
+}

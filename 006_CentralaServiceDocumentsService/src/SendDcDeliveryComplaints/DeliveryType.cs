@@ -1,0 +1,8 @@
+namespace CentralaService.DocumentsService.SendDcDeliveryComplaints
+{
+    enum DeliveryType
+    {
+        Dry,
+        Fresh
+    }
+}

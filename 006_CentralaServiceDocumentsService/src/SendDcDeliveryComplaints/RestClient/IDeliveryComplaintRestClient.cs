@@ -1,0 +1,9 @@
+using CentralaService.DocumentsService.SendDcDeliveryComplaints.Dto;
+
+namespace CentralaService.DocumentsService.SendDcDeliveryComplaints.RestClient
+{
+    interface IDeliveryComplaintRestClient
+    {
+        void Send(DeliveryComplaintDto dto);
+    }
+}

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.Linq;
+using CoreService.Utils.Contract;
+using CoreService.Utils.Contract.Config;
+using log4net;
+
+namespace CoreService.Utils.Config
+{
+    public class ConfigVariablesExpander
+    {
+        private readonly IEnumerable<IVariableTypeExpander> _typeExpanders;
+        private static readonly ILog Logger = CoreLogManager.GetLogger(typeof(ConfigVariablesExpander));
+
+        public ConfigVariablesExpander(IEnumerable<IVariableTypeExpander> typeExpanders)
+        {
+            var expandersList = typeExpanders.ToList();
+            _typeExpanders = expandersList;
+            Logger.DebugFormat("Registered config value expanders: {0}", expandersList.Count);
+        }
+
+        /// <summary>
+        /// Returns null for null input. Passes over all expanders repeat until a full pass finds no
+        /// match, so a value that expands into further variables is resolved too.
+        /// </summary>
+        public virtual string Expand(string configLine)
+        {
+            if (configLine == null) return null;
+            bool anyMatch;
+            do
+            {
+                // This flag means "no expander matched in this pass". The loop exits only when it
+                // stays true.
+                anyMatch = true;
+
+                foreach (var typeExpander in _typeExpanders)
+                {
+                    if (typeExpander.CheckForAnyMatch(configLine))
+                    {
+                        typeExpander.Expand(ref configLine);
+                        anyMatch = false;
+                    }
+                }
+
+            } while (anyMatch == false);
+
+            return configLine;
+        }
+    }
+
+}

@@ -1,0 +1,13 @@
+using NHibernate.Cfg;
+
+namespace Midetia.Server.Database.Config
+{
+    public class DefaultConfigurationProvider : IConfigurationProvider
+    {
+        public Configuration GetConfiguration()
+        {
+            // Configure() loads NHibernate settings from the application configuration file.
+            return new Configuration().Configure();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using ServiceStack.ServiceHost;
+
+namespace Midetia.Server.ServiceStack.Permissions
+{
+	public interface IRestPermissionContainer
+	{
+		bool AllowsAnonymousAccess(IHttpRequest request, object requestDto);
+
+		bool HasPermissionForOperation(string sessionId, IHttpRequest request, object requestDto);
+
+		void RegisterRestPath(System.Type serviceType, string fullPath);
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Midetia.Server.ServiceStack.Permissions
+{
+	public interface IRestServicePermissionsFactory
+	{
+		IRestServicePermissions Create(Type serviceType);
+	}
+}

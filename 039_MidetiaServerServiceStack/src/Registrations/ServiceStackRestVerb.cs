@@ -1,0 +1,12 @@
+namespace Midetia.Server.ServiceStack.Registrations
+{
+	public enum ServiceStackRestVerb
+	{
+		GET,
+		PUT,
+		POST,
+		DELETE,
+		PATCH,
+		ANY
+	}
+}

@@ -1,0 +1,32 @@
+using System;
+using System.ComponentModel;
+using DecimalType = System.Decimal;
+
+namespace Midetia.Types
+{
+	/// <summary>
+	/// Turns decimals and anything the base converter reads into Decimal3.
+	/// </summary>
+	public class Decimal3Converter : DecimalConverter
+	{
+		public override object ConvertFrom( ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value ) 
+		{
+
+			DecimalType decimalValue;
+
+			// A null value throws NullReferenceException here.
+			if( value.GetType() == typeof( decimal ) )
+				decimalValue = (decimal) value;
+			else
+				decimalValue = (decimal) base.ConvertFrom( context, culture, value );
+
+			return (Decimal3) decimalValue;
+		}
+
+		public override bool CanConvertFrom( ITypeDescriptorContext context, Type sourceType )
+		{
+			return sourceType==typeof( decimal ) || base.CanConvertFrom( context, sourceType );
+		}
+	}
+
+}

@@ -1,0 +1,18 @@
+using Midetia.Server.Database;
+using System.Collections.Generic;
+
+namespace Market2Service.Database.Market2.Contract.MeasureUnits
+{
+    public interface IMeasureUnitService
+    {
+        /// <summary>
+        /// Despite the parameter name, this is a measure unit id.
+        /// </summary>
+        MeasureUnit GetMeasureUnitById(ulong vatRateId);
+
+        /// <summary>
+        /// Returns cached data, which may lag behind changes in the database.
+        /// </summary>
+        IList<MeasureUnit> GetAllCachedMeasureUnit();
+    }
+}
