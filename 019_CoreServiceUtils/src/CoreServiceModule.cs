@@ -19,7 +19,7 @@ namespace CoreService.Utils
         {
             // One cache instance is shared by every resolver, so cached entries persist for the
             // container's lifetime.
-            builder.Register(x => new CachingService(new MemoryCache("CoreServiceCache", null)))
+            builder.Register(x => new CachingService())
                 .As<IAppCache>()
                 .SingleInstance();
 

@@ -87,6 +87,7 @@ namespace Midetia.Server.Configuration.CommandLine
             // Runs after Parse, so values given directly on the command line are already in
             // configParameters when the file values are merged in.
             CreateConfigParameters(metadata, configFile, configParameters);
+            CommandLineConfigParametersRepository.Set(configParameters);
             return new CommandLineParameters(parameters, commands, configParameters);
         }
 

@@ -1,11 +1,11 @@
 using System;
 using System.Data;
-using CentralaService.BorlandTimeDate.Contract;
+using CoreService.Utils.Contract.DateTimeTools;
 using NHibernate;
 using NHibernate.SqlTypes;
 using NHibernate.UserTypes;
 
-namespace CentralaService.Products.CustomMappingTypes
+namespace CoreService.Database.Contract
 {
     public class BorlandDateTimeType: IUserType
     {
@@ -66,7 +66,7 @@ namespace CentralaService.Products.CustomMappingTypes
             // Negative stored values are treated as empty, so only zero and later day counts
             // become dates; zero maps to the base day itself.
             if (x.HasValue && x.Value >= 0.0)
-                return BorlandTimeDateConversions.FromBorlandDateTime(x.Value);
+                return BorlandDateTime.FromBorlandDateTime(x.Value);
             return null;
         }
 
@@ -88,7 +88,7 @@ namespace CentralaService.Products.CustomMappingTypes
             }
             else
             {
-                value = BorlandTimeDateConversions.ToBorlandDateTime((DateTime) value);
+                value = BorlandDateTime.ToBorlandDateTime((DateTime) value);
                 NHibernateUtil.Double.NullSafeSet(cmd, value, index);
             }
         }

@@ -1,0 +1,7 @@
+namespace CoreService.Utils.Contract
+{
+    public interface IGuidService
+    {
+        string NewGuid();
+    }
+}
