@@ -4,10 +4,10 @@ namespace Midetia.Server.Database.Config
 {
     public class DefaultConfigurationProvider : IConfigurationProvider
     {
-        public Configuration GetConfiguration()
+        public NHibernate.Cfg.Configuration GetConfiguration()
         {
             // Configure() loads NHibernate settings from the application configuration file.
-            return new Configuration().Configure();
+            return new NHibernate.Cfg.Configuration().Configure();
         }
     }
 }

@@ -1,0 +1,10 @@
+namespace CentralaService.Companies.Contract.Enum
+{
+    /// <summary>
+    /// Kind of company (Firma.byTypFirmy).
+    /// </summary>
+    public enum CompanyType
+    {
+        Store = 1
+    }
+}
