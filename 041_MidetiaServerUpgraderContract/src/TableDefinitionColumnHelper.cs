@@ -70,11 +70,12 @@ namespace Midetia.Server.Upgrader.Contract
 
             ColumnDefinition def = Create(name, dbType, comment);
             // Reflection copies each public property of the anonymous object onto the property
-            // with the same name on ColumnDefinition. This includes properties inherited from
-            // NHibernate's Column.
+            // with the same name on ColumnDefinition, ignoring case, or else with an "Is" prefix
+            // (nullable → IsNullable). This includes properties inherited from NHibernate's Column.
+            const BindingFlags lookup = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
             foreach (PropertyInfo prop in properties.GetType().GetProperties())
             {
-                PropertyInfo defProp = def.GetType().GetProperty(prop.Name);
+                PropertyInfo defProp = def.GetType().GetProperty(prop.Name, lookup) ?? def.GetType().GetProperty("Is" + prop.Name, lookup);
                 if (null == defProp)
                 {
                     // An unknown property name throws a plain Exception instead of being skipped,

@@ -18,7 +18,7 @@ namespace Midetia.Server.Upgrader.Contract
     /// ]]>
     /// </code>
     /// </example>
-    public class UpgradeClassRegistrarModule : Module
+    public class UpgradeClassRegistrarModule : Autofac.Module
     {
         /// <summary>
         /// The only assembly that Load scans for upgrade classes.

@@ -1,5 +1,3 @@
-using Midetia.Server.Contract.Configuration;
-using Midetia.Server.Contract.Database.UnitOfWork;
 using Midetia.Server.Database;
 
 namespace Midetia.Server.Upgrader.UpgradeValidation
