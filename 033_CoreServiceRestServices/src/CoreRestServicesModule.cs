@@ -1,6 +1,7 @@
 using System;
 using Autofac;
 using CoreService.Utils.Contract;
+using CoreService.Utils.Contract.Exceptions;
 using Midetia.Server.Configuration;
 using Midetia.Server.ServiceStack.Host;
 using Midetia.Server.ServiceStack.Host.Config;
