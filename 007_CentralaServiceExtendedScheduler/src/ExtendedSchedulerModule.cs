@@ -2,7 +2,6 @@ using Autofac;
 
 using CentralaService.ExtendedScheduler.Job;
 
-using Midetia.Server.Contract;
 using Midetia.Server.Plugins;
 
 namespace CentralaService.ExtendedScheduler

@@ -1,7 +1,6 @@
 using Autofac;
 using System.Collections.Generic;
 using Midetia.Server.Plugins;
-using Midetia.Server.Contract.Services;
 
 namespace CentralaService.Users
 {

@@ -8,7 +8,7 @@ using Midetia.Server.Database.Mappings;
 
 namespace CentralaService.Database.Oracle
 {
-    public class OracleDatabaseModule : Module
+    public class OracleDatabaseModule : Autofac.Module
     {
         protected override void Load(ContainerBuilder builder)
         {

@@ -6,7 +6,7 @@ namespace CoreService.Database.Setup
     /// <summary>
     /// The cache factory returns null for a key that is not stored.
     /// </summary>
-    public interface IAdditionalDatabaseSetupCache
+    public interface ISetupCache
     {
         SetupKeyValueOnly GetOrAddValue(CoreService.Database.Contract.Setup.ISetupKey key, Func<SetupKeyValueOnly> factory);
 
@@ -16,7 +16,7 @@ namespace CoreService.Database.Setup
     /// <summary>
     /// Children are looked up by parent id and name; top-level keys have parent id 0.
     /// </summary>
-    public interface IAdditionalDatabaseSetupDao
+    public interface ISetupDao
     {
         SetupKeyEntity Get(ulong parentId, string name);
 

@@ -10,7 +10,7 @@ namespace CoreService.Database.Setup
     /// Values are keyed by path string, and entries are never removed. The cache is a single
     /// instance, so a value stays in it for the life of the process.
     /// </summary>
-    public class SetupCache : ISetupCache, IAdditionalDatabaseSetupCache
+    public class SetupCache : ISetupCache
     {
         private static readonly ILog Logger = CoreLogManager.GetLogger(typeof(SetupCache));
 

@@ -5,7 +5,7 @@ using Spring.Data.NHibernate.Generic.Support;
 
 namespace CoreService.Database.Setup
 {
-    public class SetupDao : HibernateDaoSupport, ISetupDao, IAdditionalDatabaseSetupDao
+    public class SetupDao : HibernateDaoSupport, ISetupDao
     {
         public SetupDao(HibernateTemplate hibernateTemplate)
         {
