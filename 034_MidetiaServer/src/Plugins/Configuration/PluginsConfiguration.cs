@@ -11,7 +11,7 @@ namespace Midetia.Server.Plugins.Configuration
     public class PluginsConfiguration
     {
         [XmlElement("Plugin")]
-        public List<PluginEntry> Plugins { get; set; }
+        public List<PluginEntry> Plugins { get; set; } = new List<PluginEntry>();
 
         public static PluginsConfiguration Load(string path)
         {
