@@ -32,4 +32,6 @@ if [ "$(admin -c "select 1 from pg_database where datname = '$DB_NAME'")" != 1 ]
 fi
 
 PGPASSWORD=$DB_PASSWORD psql -h 127.0.0.1 -p "$DB_PORT" -U "$DB_USER" -d "$DB_NAME" -v ON_ERROR_STOP=1 -q -f "$HERE/schema.sql"
+PGPASSWORD=$DB_PASSWORD psql -h 127.0.0.1 -p "$DB_PORT" -U "$DB_USER" -d "$DB_NAME" -v ON_ERROR_STOP=1 -q \
+  -v refunds_url="${REFUNDS_URL:-http://127.0.0.1:8091}" -f "$HERE/setup.sql"
 echo "database $DB_NAME ready on 127.0.0.1:$DB_PORT (user $DB_USER)"
