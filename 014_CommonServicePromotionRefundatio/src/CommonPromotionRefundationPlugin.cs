@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Autofac;
 using CommonService.PromotionRefundations.Contract;
 using CommonService.PromotionRefundations.Rest;
-using CoreService.Utils.Contract.Module;
 using CoreService.Utils.Contract.RestClient;
 using Midetia.Server.Plugins;
 

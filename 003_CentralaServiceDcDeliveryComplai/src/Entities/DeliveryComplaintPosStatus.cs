@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using CentralaService.Documents.Contract.Entities.Base;
 
 namespace CentralaService.DcDeliveryComplaints.Entities
 {

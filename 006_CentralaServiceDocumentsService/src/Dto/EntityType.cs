@@ -3,6 +3,7 @@ namespace CentralaService.DocumentsService.Dto
     public enum EntityType
     {
         Document,
-        Order
+        Order,
+        Warehouse
     }
 }

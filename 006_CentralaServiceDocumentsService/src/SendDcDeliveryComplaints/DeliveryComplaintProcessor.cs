@@ -31,7 +31,7 @@ namespace CentralaService.DocumentsService.SendDcDeliveryComplaints
 		public bool CanProcess(DocumentTransferDto transferDto)
 		{
 			DocumentTypeDto documentType = transferDto.Document.Header.DocumentType;
-			return documentType.EntityType == DocumentTypeDto.EntityTypeEnum.Warehouse &&
+			return documentType.EntityType == EntityType.Warehouse &&
 				documentType.Type == DocumentTypes.DcDeliveryComplaint.BaseType;
 		}
 

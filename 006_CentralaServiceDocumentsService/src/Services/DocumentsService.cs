@@ -5,11 +5,6 @@ using log4net;
 
 namespace CentralaService.DocumentsService.Services
 {
-	interface IDocumentsService
-	{
-		void ProcessDocument(DocumentTransferDto documentDto);
-	}
-
 	class DocumentsService : IDocumentsService
 	{
 		private static readonly ILog Logger = LogManager.GetLogger(typeof(DocumentsService));

@@ -4,6 +4,7 @@ using System.Linq;
 using CentralaService.Products.Contract;
 using CentralaService.Products.Contract.Dao;
 using CentralaService.Products.Contract.Entities;
+using CoreService.Utils.Contract.DateTimeTools;
 using NHibernate.Linq;
 using Spring.Data.NHibernate.Generic;
 using Spring.Data.NHibernate.Generic.Support;
@@ -46,6 +47,50 @@ namespace CentralaService.Products.Dao
                                 ModificationTime = MaxDateTime(p.CreationTime, p.ModificationTime, p.ExportModificationTime)
                             })
                     .ToList();
+        }
+
+        /// <summary>
+        /// GetProductsModifiedAfterDate plus the exported products whose feature of one of the given
+        /// classes was set, got its value changed or was deleted at or after dateTime (the Borland day
+        /// stamps of cechaTowaru, cechaTowWartosc and cechaTowaruDeleted); ModificationTime is then the
+        /// latest of the product's times and those stamps. One entry per product.
+        /// </summary>
+        public IList<ProductWithModificationTime> GetProductsModifiedAfterDateCheckingFeatures(DateTime dateTime, IList<ulong> featureClassIds)
+        {
+            var since = BorlandDateTime.ToBorlandDateTime(dateTime);
+            var session = Session;
+            var stamps = session.Query<ProductFeature>()
+                .Where(f => featureClassIds.Contains(f.ProductFeatureClass.Id.Value) &&
+                            f.Product.HierarchyLevel == 6 && f.Product.ExportToPerspectiv &&
+                            (f.OleTimestamp >= since || f.ProductFeatureValue.OleTimestamp >= since))
+                .Select(f => new { f.Product, f.OleTimestamp, ValueStamp = f.ProductFeatureValue.OleTimestamp })
+                .ToList()
+                .SelectMany(f => new[] { Tuple.Create(f.Product, f.OleTimestamp), Tuple.Create(f.Product, f.ValueStamp) })
+                .Concat(
+                    (from d in session.Query<ProductFeatureDeleted>()
+                     join p in session.Query<Product>() on d.ProductId equals p.Id.Value
+                     where featureClassIds.Contains(d.ProductFeatureClassId) && d.OleTimestamp >= since &&
+                           p.HierarchyLevel == 6 && p.ExportToPerspectiv
+                     select new { p, d.OleTimestamp })
+                    .ToList()
+                    .Select(d => Tuple.Create(d.p, d.OleTimestamp)))
+                .Where(stamp => stamp.Item2 >= since);
+
+            var products = GetProductsModifiedAfterDate(dateTime).ToDictionary(p => p.Product.Id.Value);
+            foreach (var stamp in stamps)
+            {
+                var time = BorlandDateTime.FromBorlandDateTime(stamp.Item2.Value);
+                ProductWithModificationTime product;
+                if (!products.TryGetValue(stamp.Item1.Id.Value, out product))
+                {
+                    products[stamp.Item1.Id.Value] = product = new ProductWithModificationTime { Product = stamp.Item1, ModificationTime = time };
+                }
+                if (time > product.ModificationTime)
+                {
+                    product.ModificationTime = time;
+                }
+            }
+            return products.Values.ToList();
         }
 
         /// <summary>

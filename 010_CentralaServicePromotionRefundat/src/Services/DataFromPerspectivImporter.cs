@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using CentralaService.Companies.Contract.Dao;
 using CentralaService.Companies.Contract.Entities;
+using CentralaService.Companies.Contract.Enum;
 using CentralaService.PromotionRefundations.Dao;
 using CommonService.PromotionRefundations.Contract.Rest;
 using CoreService.Utils.Contract.Quartz;

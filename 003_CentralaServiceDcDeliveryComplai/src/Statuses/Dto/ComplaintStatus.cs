@@ -1,4 +1,3 @@
-using CentralaService.Documents.Contract.Entities.Base;
 using System.Xml.Serialization;
 
 namespace CentralaService.DcDeliveryComplaints.Statuses.Dto

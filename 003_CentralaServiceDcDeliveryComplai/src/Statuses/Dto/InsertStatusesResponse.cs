@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using CentralaService.Documents.Contract.Extensions;
 using CoreService.RestServices.Contract;
 
 namespace CentralaService.DcDeliveryComplaints.Statuses.Dto

@@ -86,7 +86,7 @@ namespace CentralaService.DcDeliveryComplaints.Statuses.Services
                 return;
             }
 
-            ValidateCanChangeHeaderStatus(Describe(complaintDto), complaint.Status);
+            ValidateCanChangeHeaderStatus(Describe(complaintDto), complaint.Status, statusNew);
             Logger.DebugFormat("Changing Market header status from {0} to {1}", (int)complaint.Status, (int)statusNew);
 
             complaint.Status = statusNew;
@@ -123,7 +123,7 @@ namespace CentralaService.DcDeliveryComplaints.Statuses.Services
 
             if (pos.Status != statusNew)
             {
-                ValidateCanChangePosStatus(Describe(complaintDto, posDto), pos.Status);
+                ValidateCanChangePosStatus(Describe(complaintDto, posDto), pos.Status, statusNew);
             }
             Logger.DebugFormat("Changing Market position status from {0} to {1}", (int)pos.Status, (int)statusNew);
 
@@ -158,19 +158,19 @@ namespace CentralaService.DcDeliveryComplaints.Statuses.Services
             }
         }
 
-        private static void ValidateCanChangeHeaderStatus(string description, DeliveryComplaintHeaderStatus oldStatus)
+        private static void ValidateCanChangeHeaderStatus(string description, DeliveryComplaintHeaderStatus oldStatus, DeliveryComplaintHeaderStatus newStatus)
         {
             if (oldStatus == DeliveryComplaintHeaderStatus.Completed)
             {
-                throw new HttpRuntimeException(DcDeliveryComplaintsErrors.IncorrectHeaderStatusChange, (int)oldStatus, oldStatus, description);
+                throw new HttpRuntimeException(DcDeliveryComplaintsErrors.IncorrectHeaderStatusChange, (int)oldStatus, oldStatus, description, newStatus);
             }
         }
 
-        private static void ValidateCanChangePosStatus(string description, DeliveryComplaintPosStatus oldStatus)
+        private static void ValidateCanChangePosStatus(string description, DeliveryComplaintPosStatus oldStatus, DeliveryComplaintPosStatus newStatus)
         {
             if (oldStatus == DeliveryComplaintPosStatus.Accepted || oldStatus == DeliveryComplaintPosStatus.Declined)
             {
-                throw new HttpRuntimeException(DcDeliveryComplaintsErrors.IncorrectPosStatusChange, (int)oldStatus, oldStatus, description);
+                throw new HttpRuntimeException(DcDeliveryComplaintsErrors.IncorrectPosStatusChange, (int)oldStatus, oldStatus, description, newStatus);
             }
         }
 
@@ -214,7 +214,7 @@ namespace CentralaService.DcDeliveryComplaints.Statuses.Services
                         case ComplaintDecision.Yes:
                             return DeliveryComplaintPosStatus.Accepted;
                         case ComplaintDecision.No:
-                        case ComplaintDecision.Discontinue:
+                        case ComplaintDecision.NotReturned:
                             return DeliveryComplaintPosStatus.Declined;
                     }
                     break;

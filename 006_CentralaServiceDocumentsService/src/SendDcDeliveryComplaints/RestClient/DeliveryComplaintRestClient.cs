@@ -10,6 +10,7 @@ using CoreService.Utils.Contract.Extensions;
 using CoreService.Utils.Contract.RestClient;
 using Midetia.Cryptography;
 using RestSharp;
+using RestSharp.Authenticators;
 using static CoreService.Utils.Contract.RestClient.ParserUtils;
 using static CentralaService.DocumentsService.Exceptions.DocumentsServiceErrors;
 

@@ -31,7 +31,8 @@ namespace CentralaService.DcDeliveryComplaints.SeasonalReturns.RestService.Valid
             foreach (var collision in dtos)
             {
                 if (dtos.Count(x => DatesCollide(collision, x)) > 1)
-                    throw new HttpRuntimeException(DcDeliveryComplaintsErrors.DateCollisionForSupplierArticleCode, collision.SupplierArticleCode);
+                    throw new HttpRuntimeException(DcDeliveryComplaintsErrors.DateCollisionForSupplierArticleCode, "ProductPeriod", collision.SupplierArticleCode,
+                        collision.BeginDate.ToString("yyyy-MM-dd"), collision.EndDate.ToString("yyyy-MM-dd"));
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using CentralaService.Documents.Contract.Extensions;
 using FluentValidation;
 
 namespace CentralaService.DcDeliveryComplaints.Statuses.RestService.Validators

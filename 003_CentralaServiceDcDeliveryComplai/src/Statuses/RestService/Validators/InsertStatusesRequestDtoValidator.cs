@@ -1,6 +1,5 @@
 using System.Linq;
 using CentralaService.DcDeliveryComplaints.Statuses.Dto;
-using CentralaService.Documents.Contract.Extensions;
 using FluentValidation;
 
 namespace CentralaService.DcDeliveryComplaints.Statuses.RestService.Validators
