@@ -4,9 +4,9 @@ namespace CentralaService.Upgrades
 {
     /// <summary>
     /// Upgrades deriving from this base are grouped under the CentralaService component, ordered by
-    /// component priority 100.
+    /// component priority 10: before the business components (100), whose upgrades use its cs_property.
     /// </summary>
-    [UpgradeClass(ComponentName = "CentralaService", ComponentPriority = 100)]
+    [UpgradeClass(ComponentName = "CentralaService", ComponentPriority = 10)]
     abstract class CentralaServiceUpgrade : Upgrade
     {
     }

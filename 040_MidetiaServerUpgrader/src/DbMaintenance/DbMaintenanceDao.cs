@@ -341,7 +341,7 @@ namespace Midetia.Server.Upgrader.DbMaintenance
             }
             if (Dialect is PostgreSQL81Dialect)
             {
-                return ExecuteParameterizedScalar("select count(*) from pg_tables where schemaname='public'  and tablename=:p0", tableName) > 0;
+                return ExecuteParameterizedScalar("select count(*) from pg_tables where schemaname='public'  and tablename=:p0", tableName.ToLower()) > 0;
             }
             if (Dialect is Oracle8iDialect)
             {
@@ -595,7 +595,7 @@ namespace Midetia.Server.Upgrader.DbMaintenance
                 referencedColumns[idx] = x.GetQuotedName(Dialect);
                 idx++;
             }
-            var sql = Dialect.GetAddForeignKeyConstraintString(name, keyColumns, dialect.QuoteForTableName(foreignKey.ReferencedEntityName), referencedColumns, foreignKey.IsReferenceToPrimaryKey);
+            var sql = Dialect.GetAddForeignKeyConstraintString(name, keyColumns, dialect.QuoteForTableName(Dialect.TableName(foreignKey.ReferencedEntityName)), referencedColumns, foreignKey.IsReferenceToPrimaryKey);
             var statement = foreignKey.CascadeDeleteEnabled && Dialect.SupportsCascadeDelete ? sql + " on delete cascade" : sql;
             ExecuteNonQuery("alter table " + foreignKey.Table.GetQualifiedName(Dialect, "", "") + " " + statement);
         }

@@ -369,7 +369,7 @@ namespace Midetia.Server.Upgrader.DbMaintenance
         {
             var table = new TableDefinition
             {
-                Name = tableName,
+                Name = Dialect.TableName(tableName),
                 Comment = tableComment
             };
             

@@ -11,14 +11,14 @@ namespace Devart.Data.Oracle.NHibernate
     public class NHibernateOracleCommand : OracleCommand { }
 
     /// <summary>PostgreSQL 8.2+ dialect that also knows the unsigned types the project maps (ulong ids and keys),
-    /// stored as Oracle stores them: as numbers.</summary>
+    /// stored as Oracle stores them: as numbers (ulong as int8: a key column can reference a generated serial id).</summary>
     public class PostgreSQLOracleDialect : PostgreSQL82Dialect
     {
         public PostgreSQLOracleDialect()
         {
             RegisterColumnType(DbType.UInt16, "int4");
             RegisterColumnType(DbType.UInt32, "int8");
-            RegisterColumnType(DbType.UInt64, "numeric(20,0)");
+            RegisterColumnType(DbType.UInt64, "int8");
         }
     }
 }
