@@ -9,6 +9,8 @@ namespace CentralaService.Companies
     /// Plugin rejestrujący usługi obsługi Companies.
     /// </summary>
     [PluginDependency(typeof(OracleDatabasePlugin))]
+    // The mappings reference User, whose mapping is in the Users plugin's assembly.
+    [PluginDependency(typeof(CentralaService.Users.UsersPlugin))]
     public class CompaniesPlugin : IPlugin
     {
         /// <summary>

@@ -11,6 +11,8 @@ namespace CentralaService.Products
     /// on.
     /// </summary>
     [PluginDependency(typeof(OracleDatabasePlugin))]
+    // The mappings reference User, whose mapping is in the Users plugin's assembly.
+    [PluginDependency(typeof(CentralaService.Users.UsersPlugin))]
     public class ProductsPlugin : IPlugin
     {
         public IEnumerable<Module> GetAutofacModules()
