@@ -3,6 +3,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Text;
 using System.Text.RegularExpressions;
 using Npgsql;
 
@@ -68,10 +69,10 @@ namespace Devart.Data.Oracle
 
         /// <summary>Oracle forms PostgreSQL refuses: "insert ... returning id into :out" loses its "into" list (the
         /// returned row fills the output parameters); target-alias qualified columns in a MERGE's INSERT column list
-        /// and UPDATE SET targets lose the alias prefix.</summary>
+        /// and UPDATE SET targets lose the alias prefix. An empty string literal is NULL, as in Oracle.</summary>
         internal static string Rewrite(string sql)
         {
-            sql = sql == null ? null : ReturningInto.Replace(sql, "$1");
+            sql = sql == null ? null : EmptyStringsAsNull(ReturningInto.Replace(sql, "$1"));
             var target = sql == null ? Match.Empty : MergeTarget.Match(sql);
             if (!target.Success) return sql;
             var alias = Regex.Escape(target.Groups[1].Value);
@@ -79,6 +80,25 @@ namespace Devart.Data.Oracle
             var setTarget = new Regex(@"\b" + alias + @"\s*\.\s*([\w""]+\s*=)", Options);
             sql = MergeInsertList.Replace(sql, m => m.Groups[1].Value + prefixed.Replace(m.Groups[2].Value, ""));
             return MergeUpdateSet.Replace(sql, m => m.Groups[1].Value + setTarget.Replace(m.Groups[2].Value, "$1"));
+        }
+
+        private static string EmptyStringsAsNull(string sql)
+        {
+            var result = new StringBuilder(sql.Length);
+            for (var i = 0; i < sql.Length; i++)
+            {
+                if (sql[i] != '\'')
+                {
+                    result.Append(sql[i]);
+                    continue;
+                }
+                var end = i + 1; // the closing quote; doubled quotes are part of the literal
+                while (end < sql.Length && (sql[end] != '\'' || (end + 1 < sql.Length && sql[end + 1] == '\'')))
+                    end += sql[end] == '\'' ? 2 : 1;
+                result.Append(end == i + 1 ? "NULL" : sql.Substring(i, Math.Min(end + 1, sql.Length) - i));
+                i = end;
+            }
+            return result.ToString();
         }
     }
 }

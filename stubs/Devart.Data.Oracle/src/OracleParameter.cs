@@ -93,7 +93,7 @@ namespace Devart.Data.Oracle
         /// (unsigned ids, enums, ... that PostgreSQL has no type for); a Guid always goes as uuid (038 binds it as Raw).</summary>
         internal NpgsqlParameter ToNpgsql()
         {
-            var value = Value ?? DBNull.Value;
+            var value = Value as string == "" ? DBNull.Value : Value ?? DBNull.Value; // Oracle stores '' as NULL
             var target = value is Guid ? (NpgsqlDbType.Uuid, typeof(Guid)) : PgTypes.TryGetValue(dbType, out var t) ? t : ((NpgsqlDbType, Type)?)null;
             var parameter = new NpgsqlParameter { ParameterName = TrimName(ParameterName), Direction = Direction };
             if (target != null)
