@@ -49,6 +49,9 @@ namespace Peers
 
         public IList<ReceivedRequest> Requests { get { lock (Sync) return requests.ToList(); } }
 
+        /// <summary>Writes each handled request (method, path, status, body) to the console.</summary>
+        public bool Echo { get; set; }
+
         public void Start()
         {
             listener.Prefixes.Add(BaseUrl + "/");
@@ -116,6 +119,7 @@ namespace Peers
                 request.StatusCode = reply.Status;
                 requests.Add(request);
             }
+            if (Echo) Console.WriteLine($"{request.Method} {request.Path}{request.Query} -> {reply.Status} {request.Body}");
             Send(context.Response, reply);
         }
 

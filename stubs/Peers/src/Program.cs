@@ -1,4 +1,5 @@
-// Stand-in for the remote peers the service calls: command line that runs one of them until Ctrl+C or kill.
+// Stand-in for the remote peers the service calls: command line that runs one of them until Ctrl+C or kill,
+// writing each request it handles to the console.
 //   mono bin/Peers.exe product-master --port=N
 //   mono bin/Peers.exe refunds --port=N [--file=refunds.json]
 //   mono bin/Peers.exe complaints --port=N --user=U --password=P
@@ -28,6 +29,7 @@ namespace Peers
                     Console.Error.WriteLine("usage: Peers.exe <product-master|refunds|complaints> --port=N [--file=refunds.json] [--user=U --password=P]");
                     return 2;
             }
+            server.Echo = true;
             server.Start();
             Console.WriteLine($"{args[0]} listening on {server.BaseUrl}/");
             Thread.Sleep(Timeout.Infinite); // until Ctrl+C or kill
