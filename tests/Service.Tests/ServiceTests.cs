@@ -5,6 +5,8 @@ using System.Xml.Linq;
 using Autofac;
 using Autofac.Core;
 using CoreService.Database;
+using CoreService.Utils.Config;
+using CoreService.Utils.Contract.Config;
 using Midetia.Server.Database.GenericDatabase;
 using Midetia.Server.Upgrader.UpgradeValidation;
 using Xunit;
@@ -137,6 +139,15 @@ namespace Service.Tests
             var overlap = Send("PUT", Periods, PeriodsBody("A100 2026-03-01 2026-05-31", "A100 2026-05-01 2026-06-30"));
             Assert.Equal(HttpStatusCode.BadRequest, overlap.Status);
             Assert.Contains("A100", overlap.Body);
+        }
+
+        [Fact]
+        public void Config_values_expand_setup_keys_and_an_unknown_key_fails()
+        {
+            var expander = service.Administrator.Container.Resolve<ConfigVariablesExpander>();
+
+            Assert.Equal("http://127.0.0.1:8091/v1", expander.Expand("[[Parametry usługi/Perspectiv/Refundacja promocji/Url]]/v1"));
+            Assert.Throws<InvalidConfigurationException>(() => expander.Expand("[[Parametry usługi/Perspectiv/Brak]]"));
         }
 
         [Fact]
