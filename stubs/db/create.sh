@@ -17,10 +17,9 @@ admin() {
   else runuser -u postgres -- psql -p "$DB_PORT" -v ON_ERROR_STOP=1 -qAt "$@"; fi
 }
 
+# Several test runs may call this at once: the role is made only when missing (a lost race is harmless).
 if [ "$(admin -c "select 1 from pg_roles where rolname = '$DB_USER'")" != 1 ]; then
-  admin -c "create role \"$DB_USER\" login password '$DB_PASSWORD'"
-else
-  admin -c "alter role \"$DB_USER\" login password '$DB_PASSWORD'"
+  admin -c "create role \"$DB_USER\" login password '$DB_PASSWORD'" || true
 fi
 
 if [ "${1:-}" = --fresh ]; then
