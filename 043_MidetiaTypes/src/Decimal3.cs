@@ -10,8 +10,8 @@ using UserType = NHibernate.UserTypes.IUserType;
 namespace Midetia.Types
 {
 	/// <summary>
-	/// Fixed-point value rounded to three places, built like Decimal4: created by the int, double and
-	/// decimal casts, parsing, the database and the type converter.
+	/// Fixed-point value rounded to three places, built like Decimal4: created by the decimal cast,
+	/// invariant parsing, the database and the type converter.
 	/// </summary>
 	[TypeConverter( typeof( Decimal3Converter ) )]
 	[Serializable()]
@@ -37,78 +37,26 @@ namespace Midetia.Types
 		static readonly SqlType[] SQL_TYPES = new[] { NHibernateUtil.Decimal.SqlType };
 
 		public static readonly Decimal3 Zero = new Decimal3( 0 );
-		public static readonly Decimal3 One = new Decimal3( 1 );
-		public static readonly Decimal3 Const_0_001 = new Decimal3( Unit );
-		public static readonly Decimal3 Const_1000 = new Decimal3( Scale );
 
 		public int CompareTo( Decimal3 other ) { return decimalValue.CompareTo( other.decimalValue ); }
-		public static int Compare( Decimal3 x, Decimal3 y ) { return x.CompareTo( y ); }
 
 		public string ToString( string format, IFormatProvider format_provider ) { return decimalValue.ToString( format, format_provider ); }
 		public override string ToString() { return ToString( null, null ); }
-		public string ToFullPrecisionString() { return String.Format( "{0:F3}", decimalValue ); }
-		public string ToShortestString() { return DecimalToStringTools.DecimalToShortestString( decimalValue, "{0:F3}" ); }
-		public string ToInvariantString() { return DecimalToStringTools.FastInvariantDecimalToString( decimalValue ); }
 		public string ToFullPrecisionInvariantString() { return DecimalToStringTools.FastDecimalToString( decimalValue, '.', 3 ); }
 
-		/// <summary>
-		/// An int needs no rounding, so Normalize is skipped.
-		/// </summary>
-		public static implicit operator Decimal3( int i ) { return new Decimal3( i ); }
-		public static explicit operator Decimal3( double d ) { var result = new Decimal3( (decimal)d ); result.Normalize(); return result; }
 		public static explicit operator Decimal3( decimal d ) { var result = new Decimal3( d ); result.Normalize(); return result; }
 		public static implicit operator decimal( Decimal3 d ) { return d.decimalValue; }
 
-		/// <summary>
-		/// Sum and difference go through the decimal cast, so the result is rounded again.
-		/// </summary>
-		public static Decimal3 operator +( Decimal3 d1, Decimal3 d2 ) { return (Decimal3)( d1.decimalValue + d2.decimalValue ); }
-		public static Decimal3 operator -( Decimal3 d1, Decimal3 d2 ) { return (Decimal3)( d1.decimalValue - d2.decimalValue ); }
-		public static Decimal3 operator -( Decimal3 d ) { return new Decimal3( -d.decimalValue ); }
 		public static bool operator ==( Decimal3 d1, Decimal3 d2 ) { return d1.decimalValue == d2.decimalValue; }
 		public static bool operator !=( Decimal3 d1, Decimal3 d2 ) { return d1.decimalValue != d2.decimalValue; }
 
 		public override int GetHashCode() { return decimalValue.GetHashCode(); }
 		public override bool Equals( object obj ) { return obj is Decimal3 && decimalValue == ((Decimal3)obj).decimalValue; }
 
-		/// <summary>
-		/// Scales to a whole count of thousandths; the 0.001 nudge guards against the double floor
-		/// landing one below, so 1.234 stores as 1234.
-		/// </summary>
-		public long ToDBStorageType() { return (long)Math.Floor( (double)( decimalValue * Scale + Unit ) ); }
-		public static Decimal3 FromDBStorageType( long storage ) { return new Decimal3( storage * Unit ); }
-
 		public static Decimal3 ParseInvariant( string text )
 		{
 			return (Decimal3)decimal.Parse( text, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture );
 		}
-
-		/// <summary>
-		/// Uses the current culture and rounds to three places, unlike ParseInvariant.
-		/// </summary>
-		public static Decimal3 Parse( string arg ) { return (Decimal3)decimal.Parse( arg ); }
-
-		/// <summary>
-		/// Uses the current culture; result is Zero whenever false is returned.
-		/// </summary>
-		public static bool TryParse( string s, out Decimal3 result )
-		{
-			result = Zero;
-			try
-			{
-				decimal d;
-				if( !decimal.TryParse( s, out d ) ) return false;
-				result = (Decimal3)d;
-				return true;
-			}
-			catch( OverflowException ) { return false; }
-		}
-
-		/// <summary>
-		/// Round toward positive / negative infinity at three places.
-		/// </summary>
-		public static Decimal3 ConvertWithRoundingUp( decimal value ) { return new Decimal3( Unit * DecimalTools.Ceiling( Scale * value ) ); }
-		public static Decimal3 ConvertWithRoundingDown( decimal value ) { return new Decimal3( Unit * decimal.Floor( Scale * value ) ); }
 
 		#region IConvertible: only ToDecimal, ToString and ToType convert
 		public TypeCode GetTypeCode() { return TypeCode.Decimal; }

@@ -13,7 +13,6 @@ namespace Midetia.Tests
             Assert.Equal(1.24m, (decimal)(Decimal2)1.235m);
             Assert.Equal(-1.24m, (decimal)(Decimal2)(-1.235m));
             Assert.Equal(0.001m, (decimal)(Decimal3)0.0005m);
-            Assert.Equal(2.5m, (decimal)(Decimal3)2.49951);
         }
 
         [Fact]

@@ -20,21 +20,12 @@ namespace Devart.Data.Oracle
         private readonly OracleParameterCollection parameters = new OracleParameterCollection();
         private NpgsqlCommand running;
 
-        public OracleCommand() { }
-
-        public OracleCommand(string commandText, OracleConnection connection = null)
-        {
-            CommandText = commandText;
-            Connection = connection;
-        }
-
         public override string CommandText { get; set; } = "";
         public override int CommandTimeout { get; set; } = 30;
         public override CommandType CommandType { get; set; } = CommandType.Text;
         public override bool DesignTimeVisible { get; set; }
         public override UpdateRowSource UpdatedRowSource { get; set; }
         public new OracleConnection Connection { get; set; }
-        public new OracleParameterCollection Parameters => parameters;
 
         /// <summary>PostgreSQL runs every command of a connection in its open transaction, whatever is set here.</summary>
         protected override DbTransaction DbTransaction { get; set; }

@@ -20,10 +20,6 @@ namespace Devart.Data.Oracle
 
         internal NpgsqlConnection Inner { get; } = new NpgsqlConnection();
 
-        public OracleConnection() { }
-
-        public OracleConnection(string connectionString) { ConnectionString = connectionString; }
-
         /// <summary>Oracle client modes; they have no meaning for the PostgreSQL connection.</summary>
         public bool Direct { get; set; }
         public bool Unicode { get; set; }
@@ -95,8 +91,6 @@ namespace Devart.Data.Oracle
         public void SetSessionInfo(OracleGlobalization info) => sessionInfo = new OracleGlobalization { Language = info.Language };
 
         public static void ClearAllPools() => NpgsqlConnection.ClearAllPools();
-
-        public new OracleTransaction BeginTransaction() => (OracleTransaction)BeginDbTransaction(IsolationLevel.Unspecified);
 
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) =>
             new OracleTransaction(this, OracleException.Wrap(() => Inner.BeginTransaction(isolationLevel), false));

@@ -52,18 +52,6 @@ namespace Devart.Data.Oracle
 
         public OracleParameter() { }
 
-        public OracleParameter(string parameterName, object value)
-        {
-            ParameterName = parameterName;
-            Value = value;
-        }
-
-        public OracleParameter(string parameterName, OracleDbType oracleDbType)
-        {
-            ParameterName = parameterName;
-            OracleDbType = oracleDbType;
-        }
-
         public override DbType DbType
         {
             get { return dbType; }
@@ -114,12 +102,6 @@ namespace Devart.Data.Oracle
 
         public new OracleParameter this[int index] { get => items[index]; set => items[index] = value; }
         public new OracleParameter this[string name] { get => items[IndexOf(name)]; set => items[IndexOf(name)] = value; }
-
-        public OracleParameter Add(OracleParameter parameter)
-        {
-            items.Add(parameter);
-            return parameter;
-        }
 
         public override int Count => items.Count;
         public override object SyncRoot => items;

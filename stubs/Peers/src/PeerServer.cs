@@ -17,7 +17,6 @@ namespace Peers
         public string Method { get; set; }
         public string Path { get; set; }
         public string Query { get; set; }
-        public string ContentType { get; set; }
         public string Body { get; set; }
         public int StatusCode { get; set; }
     }
@@ -109,7 +108,7 @@ namespace Peers
             var request = new ReceivedRequest
             {
                 Method = raw.HttpMethod, Path = Uri.UnescapeDataString(raw.Url.AbsolutePath),
-                Query = raw.Url.Query, ContentType = raw.ContentType, Body = body
+                Query = raw.Url.Query, Body = body
             };
             var segments = raw.Url.AbsolutePath.Split('/').Where(s => s.Length > 0).Select(Uri.UnescapeDataString).ToArray();
             Reply reply;

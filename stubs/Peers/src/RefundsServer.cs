@@ -35,8 +35,6 @@ namespace Peers
         public static List<RefundRecord> LoadFile(string path) =>
             JsonConvert.DeserializeObject<List<RefundRecord>>(File.ReadAllText(path));
 
-        public IList<RefundRecord> Records { get { lock (Sync) return records.ToList(); } }
-
         public void Add(IEnumerable<RefundRecord> added)
         {
             var list = added.ToList();

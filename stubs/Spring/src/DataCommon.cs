@@ -20,25 +20,10 @@ namespace Spring.Data.Common
         public string[] CannotSerializeTransactionCodes { get; set; } = new string[0];
     }
 
-    /// <summary>What is known about an ADO.NET provider: its types and how to read an error code from its exceptions.</summary>
+    /// <summary>What is known about an ADO.NET provider: how to read an error code from its exceptions.</summary>
     public interface IDbMetadata
     {
-        string ProductName { get; }
-        string AssemblyName { get; }
-        Type ConnectionType { get; }
-        Type CommandType { get; }
-        Type ParameterType { get; }
-        Type DataAdapterType { get; }
-        Type CommandBuilderType { get; }
-        string CommandBuilderDeriveParametersMethod { get; }
-        Type ParameterDbType { get; }
-        string ParameterDbTypeProperty { get; }
-        string ParameterIsNullableProperty { get; }
-        string ParameterNamePrefix { get; }
         Type ExceptionType { get; }
-        bool UseParameterNamePrefixInParameterCollection { get; }
-        bool UseParameterPrefixInSql { get; }
-        bool BindByName { get; }
         /// <summary>Member path evaluated on an exception of ExceptionType, e.g. "Code.ToString()".</summary>
         string ErrorCodeExceptionExpression { get; }
         ErrorCodes ErrorCodes { get; }
@@ -55,44 +40,14 @@ namespace Spring.Data.Common
             string parameterNamePrefix, Type exceptionType, bool useParameterNamePrefixInParameterCollection,
             bool useParameterPrefixInSql, bool bindByName, string errorCodeExceptionExpression)
         {
-            ProductName = productName;
-            AssemblyName = assemblyName;
-            ConnectionType = connectionType;
-            CommandType = commandType;
-            ParameterType = parameterType;
-            DataAdapterType = dataAdapterType;
-            CommandBuilderType = commandBuilderType;
-            CommandBuilderDeriveParametersMethod = commandBuilderDeriveParametersMethod;
-            ParameterDbType = parameterDbType;
-            ParameterDbTypeProperty = parameterDbTypeProperty;
-            ParameterIsNullableProperty = parameterIsNullableProperty;
-            ParameterNamePrefix = parameterNamePrefix;
             ExceptionType = exceptionType;
-            UseParameterNamePrefixInParameterCollection = useParameterNamePrefixInParameterCollection;
-            UseParameterPrefixInSql = useParameterPrefixInSql;
-            BindByName = bindByName;
             ErrorCodeExceptionExpression = errorCodeExceptionExpression;
             ErrorCodes = new ErrorCodes();
             if (exceptionType != null)
                 lock (KnownLock) KnownByExceptionType[exceptionType] = this;
         }
 
-        public string ProductName { get; private set; }
-        public string AssemblyName { get; private set; }
-        public Type ConnectionType { get; private set; }
-        public Type CommandType { get; private set; }
-        public Type ParameterType { get; private set; }
-        public Type DataAdapterType { get; private set; }
-        public Type CommandBuilderType { get; private set; }
-        public string CommandBuilderDeriveParametersMethod { get; private set; }
-        public Type ParameterDbType { get; private set; }
-        public string ParameterDbTypeProperty { get; private set; }
-        public string ParameterIsNullableProperty { get; private set; }
-        public string ParameterNamePrefix { get; private set; }
         public Type ExceptionType { get; private set; }
-        public bool UseParameterNamePrefixInParameterCollection { get; private set; }
-        public bool UseParameterPrefixInSql { get; private set; }
-        public bool BindByName { get; private set; }
         public string ErrorCodeExceptionExpression { get; private set; }
         public ErrorCodes ErrorCodes { get; set; }
 
@@ -117,7 +72,6 @@ namespace Spring.Data.Common
     public interface IDbProvider
     {
         IDbMetadata DbMetadata { get; }
-        string ConnectionString { get; set; }
     }
 
     public class DbProvider : IDbProvider
@@ -161,8 +115,6 @@ namespace Spring.Data.Support
             dbProvider = provider;
             errorCodes = ec;
         }
-
-        public IDbProvider DbProvider { get { return dbProvider; } }
 
         /// <summary>Codes given to the constructor, else the provider metadata's current ones.</summary>
         public ErrorCodes ErrorCodes

@@ -7,7 +7,6 @@ namespace Spring.Dao
     /// <summary>Root of every translated data-access failure.</summary>
     public class DataAccessException : Exception
     {
-        public DataAccessException(string message) : base(message) { }
         public DataAccessException(string message, Exception innerException) : base(message, innerException) { }
     }
 
@@ -57,10 +56,7 @@ namespace Spring.Data
         public BadSqlGrammarException(string task, string sql, Exception innerException)
             : base(AdoMessages.Build(task, sql, null, innerException), innerException)
         {
-            Sql = sql;
         }
-
-        public string Sql { get; private set; }
     }
 
     public class InvalidResultSetAccessException : InvalidDataAccessResourceUsageException
@@ -68,10 +64,7 @@ namespace Spring.Data
         public InvalidResultSetAccessException(string task, string sql, Exception innerException)
             : base(AdoMessages.Build(task, sql, null, innerException), innerException)
         {
-            Sql = sql;
         }
-
-        public string Sql { get; private set; }
     }
 
     /// <summary>An ADO.NET failure that no error-code category matched; carries the provider's code.</summary>
@@ -80,11 +73,8 @@ namespace Spring.Data
         public UncategorizedAdoException(string task, string sql, string errorCode, Exception innerException)
             : base(AdoMessages.Build(task, sql, errorCode, innerException), innerException)
         {
-            Sql = sql;
             ErrorCode = errorCode;
         }
-
-        public string Sql { get; private set; }
 
         public string ErrorCode { get; private set; }
     }

@@ -157,7 +157,7 @@ namespace Spring.Data.NHibernate
                     case TransactionPropagation.Nested:
                         throw new IllegalTransactionStateException("Nested transactions are not supported");
                     case TransactionPropagation.NotSupported:
-                        return new DefaultTransactionStatus(null, false, Suspend(), definition.ReadOnly);
+                        return new DefaultTransactionStatus(null, false, Suspend());
                     case TransactionPropagation.RequiresNew:
                         var suspended = Suspend();
                         try
@@ -170,7 +170,7 @@ namespace Spring.Data.NHibernate
                             throw;
                         }
                     default:
-                        return new DefaultTransactionStatus(existing, false, null, definition.ReadOnly);
+                        return new DefaultTransactionStatus(existing, false, null);
                 }
             }
 
@@ -183,18 +183,13 @@ namespace Spring.Data.NHibernate
                 case TransactionPropagation.Nested:
                     return Begin(definition, null);
                 default:
-                    return new DefaultTransactionStatus(null, false, null, definition.ReadOnly);
+                    return new DefaultTransactionStatus(null, false, null);
             }
         }
 
         public void Commit(ITransactionStatus transactionStatus)
         {
             var status = CheckStatus(transactionStatus);
-            if (status.LocalRollbackOnly)
-            {
-                Rollback(status);
-                return;
-            }
             var holder = status.Transaction as SessionHolder;
             try
             {
@@ -252,7 +247,7 @@ namespace Spring.Data.NHibernate
                     ? session.BeginTransaction()
                     : session.BeginTransaction(definition.TransactionIsolationLevel);
                 TransactionSynchronizationManager.BindResource(SessionFactory, holder);
-                return new DefaultTransactionStatus(holder, true, suspended, definition.ReadOnly);
+                return new DefaultTransactionStatus(holder, true, suspended);
             }
             catch (Exception ex)
             {
@@ -320,15 +315,9 @@ namespace Spring.Data.NHibernate.Generic
 
     public delegate IList<T> FindHibernateDelegate<T>(ISession session);
 
+    /// <summary>Named by 037's registrations only.</summary>
     public interface IHibernateOperations
     {
-        T Execute<T>(HibernateDelegate<T> del);
-        IList<T> ExecuteFind<T>(FindHibernateDelegate<T> del);
-        T Get<T>(object id);
-        T Get<T>(object id, LockMode lockMode);
-        object Save(object entity);
-        void SaveOrUpdate(object entity);
-        void Update(object entity);
     }
 
     /// <summary>
@@ -418,11 +407,6 @@ namespace Spring.Data.NHibernate.Generic.Support
     public abstract class HibernateDaoSupport
     {
         public HibernateTemplate HibernateTemplate { get; set; }
-
-        public ISessionFactory SessionFactory
-        {
-            get { return HibernateTemplate == null ? null : HibernateTemplate.SessionFactory; }
-        }
 
         /// <summary>
         /// The session of the current transaction; outside one (when the template allows creation)

@@ -11,8 +11,6 @@ namespace Spring.Transaction
     {
         /// <summary>Join the current transaction, or start one.</summary>
         Required,
-        /// <summary>Join the current transaction, or run without one.</summary>
-        Supports,
         /// <summary>Join the current transaction; fail when there is none.</summary>
         Mandatory,
         /// <summary>Suspend the current transaction, if any, and start a new one.</summary>
@@ -29,9 +27,7 @@ namespace Spring.Transaction
     {
         TransactionPropagation PropagationBehavior { get; }
         IsolationLevel TransactionIsolationLevel { get; }
-        int TransactionTimeout { get; }
         bool ReadOnly { get; }
-        string Name { get; }
     }
 
     public interface ITransactionStatus
@@ -39,10 +35,8 @@ namespace Spring.Transaction
         /// <summary>True when this status began the physical transaction (false when it joined one).</summary>
         bool IsNewTransaction { get; }
 
-        /// <summary>True when this scope or any scope sharing the physical transaction asked for rollback.</summary>
+        /// <summary>True when a scope sharing the physical transaction asked for rollback.</summary>
         bool RollbackOnly { get; }
-
-        void SetRollbackOnly();
 
         /// <summary>True once committed or rolled back.</summary>
         bool Completed { get; }
@@ -95,14 +89,11 @@ namespace Spring.Transaction.Support
         {
             PropagationBehavior = transactionPropagation;
             TransactionIsolationLevel = IsolationLevel.Unspecified;
-            TransactionTimeout = -1;
         }
 
         public TransactionPropagation PropagationBehavior { get; set; }
         public IsolationLevel TransactionIsolationLevel { get; set; }
-        public int TransactionTimeout { get; set; }
         public bool ReadOnly { get; set; }
-        public string Name { get; set; }
     }
 
     /// <summary>
@@ -112,19 +103,16 @@ namespace Spring.Transaction.Support
     /// </summary>
     public class DefaultTransactionStatus : ITransactionStatus
     {
-        public DefaultTransactionStatus(object transaction, bool newTransaction, object suspendedResources, bool readOnly)
+        public DefaultTransactionStatus(object transaction, bool newTransaction, object suspendedResources)
         {
             Transaction = transaction;
             IsNewTransaction = newTransaction;
             SuspendedResources = suspendedResources;
-            ReadOnly = readOnly;
         }
 
         public object Transaction { get; private set; }
         public bool IsNewTransaction { get; private set; }
         public object SuspendedResources { get; private set; }
-        public bool ReadOnly { get; private set; }
-        public bool LocalRollbackOnly { get; private set; }
         public bool Completed { get; internal set; }
 
         public bool RollbackOnly
@@ -132,13 +120,8 @@ namespace Spring.Transaction.Support
             get
             {
                 var shared = Transaction as ISharedRollbackOnly;
-                return LocalRollbackOnly || (shared != null && shared.RollbackOnly);
+                return shared != null && shared.RollbackOnly;
             }
-        }
-
-        public void SetRollbackOnly()
-        {
-            LocalRollbackOnly = true;
         }
     }
 
@@ -150,13 +133,9 @@ namespace Spring.Transaction.Support
 
     public delegate object TransactionDelegate(ITransactionStatus status);
 
-    /// <summary>Runs a delegate in a transaction: commits when it returns, rolls back when it throws or marks rollback-only.</summary>
+    /// <summary>Runs a delegate in a transaction: commits when it returns, rolls back when it throws.</summary>
     public class TransactionTemplate : DefaultTransactionDefinition
     {
-        public TransactionTemplate()
-        {
-        }
-
         public TransactionTemplate(IPlatformTransactionManager platformTransactionManager)
         {
             PlatformTransactionManager = platformTransactionManager;
@@ -193,11 +172,6 @@ namespace Spring.Transaction.Support
     {
         [ThreadStatic]
         private static Dictionary<object, object> resources;
-
-        public static bool HasResource(object key)
-        {
-            return resources != null && resources.ContainsKey(key);
-        }
 
         public static object GetResource(object key)
         {

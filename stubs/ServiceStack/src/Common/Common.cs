@@ -32,10 +32,6 @@ namespace ServiceStack.Common.Web
     /// <summary>A service response with its own status, headers and content type.</summary>
     public class HttpResult
     {
-        public HttpResult() : this(null, HttpStatusCode.OK)
-        {
-        }
-
         public HttpResult(object response) : this(response, HttpStatusCode.OK)
         {
         }

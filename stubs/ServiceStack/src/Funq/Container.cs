@@ -1,5 +1,5 @@
 // Stand-in for Funq (the IoC container bundled with ServiceStack v3, not served by NuGet):
-// registrations by type (instances and singleton factories), an optional IContainerAdapter
+// registrations of instances by type, an optional IContainerAdapter
 // consulted for types with no registration, and the ResolutionException it throws.
 using System;
 using System.Collections.Concurrent;
@@ -20,12 +20,6 @@ namespace Funq
             registrations[typeof(TService)] = new Lazy<object>(() => instance);
         }
 
-        /// <summary>The factory runs once, on first resolve; the instance is reused after that.</summary>
-        public void Register<TService>(Func<Container, TService> factory)
-        {
-            registrations[typeof(TService)] = new Lazy<object>(() => factory(this));
-        }
-
         public TService Resolve<TService>()
         {
             object registered;
@@ -34,14 +28,6 @@ namespace Funq
             if (Adapter != null)
                 return Adapter.Resolve<TService>();
             throw new ResolutionException(typeof(TService));
-        }
-
-        public TService TryResolve<TService>()
-        {
-            object registered;
-            if (TryGetRegistered(typeof(TService), out registered))
-                return (TService)registered;
-            return Adapter != null ? Adapter.TryResolve<TService>() : default(TService);
         }
 
         public object Resolve(Type type)

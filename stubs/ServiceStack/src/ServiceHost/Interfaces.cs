@@ -27,22 +27,10 @@ namespace ServiceStack.ServiceHost
         T Get<T>() where T : class;
 
         string GetHeader(string headerName);
-
-        string IpAddress { get; }
-
-        string AbsoluteUri { get; }
-
-        string PathInfo { get; }
-
-        string ContentType { get; }
-
-        string ResponseContentType { get; }
     }
 
     public interface IHttpRequest
     {
-        object OriginalRequest { get; }
-
         /// <summary>Name of the request DTO type, once the route is known.</summary>
         string OperationName { get; }
 
@@ -51,11 +39,7 @@ namespace ServiceStack.ServiceHost
         /// <summary>Path below the host's base URL, starting with '/'.</summary>
         string PathInfo { get; }
 
-        string RawUrl { get; }
-
         string AbsoluteUri { get; }
-
-        string UserHostAddress { get; }
 
         NameValueCollection Headers { get; }
 
@@ -83,8 +67,6 @@ namespace ServiceStack.ServiceHost
 
     public interface IHttpResponse
     {
-        object OriginalResponse { get; }
-
         int StatusCode { get; set; }
 
         string StatusDescription { get; set; }
@@ -94,8 +76,6 @@ namespace ServiceStack.ServiceHost
         void AddHeader(string name, string value);
 
         Stream OutputStream { get; }
-
-        void Write(string text);
 
         void Close();
 
@@ -131,10 +111,6 @@ namespace ServiceStack.ServiceHost
     public interface IContentTypeFilter
     {
         void Register(string contentType, StreamSerializerDelegate streamSerializer, StreamDeserializerDelegate streamDeserializer);
-
-        StreamSerializerDelegate GetStreamSerializer(string contentType);
-
-        StreamDeserializerDelegate GetStreamDeserializer(string contentType);
     }
 
     public interface IServiceRoutes
@@ -148,15 +124,6 @@ namespace ServiceStack.ServiceHost
     /// <summary>One operation: the request type, the service class and the method the verb selects.</summary>
     public class ActionContext
     {
-        /// <summary>"VERB RequestTypeFullName", e.g. "GET My.Dto".</summary>
-        public string Id { get; set; }
-
-        public string Verb { get; set; }
-
-        public Type RequestType { get; set; }
-
-        public Type ServiceType { get; set; }
-
         public ActionInvokerFn ServiceAction { get; set; }
     }
 
@@ -167,12 +134,5 @@ namespace ServiceStack.ServiceHost
 
     public interface IServiceRunner<TRequest> : IServiceRunner
     {
-        void OnBeforeExecute(IRequestContext requestContext, TRequest request);
-
-        object OnAfterExecute(IRequestContext requestContext, object response);
-
-        object HandleException(IRequestContext requestContext, TRequest request, Exception ex);
-
-        object Execute(IRequestContext requestContext, object instance, TRequest request);
     }
 }

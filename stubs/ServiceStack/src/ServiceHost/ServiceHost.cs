@@ -223,16 +223,6 @@ namespace ServiceStack.ServiceHost
             return httpReq.Headers[headerName];
         }
 
-        public string IpAddress { get { return httpReq.UserHostAddress; } }
-
-        public string AbsoluteUri { get { return httpReq.AbsoluteUri; } }
-
-        public string PathInfo { get { return httpReq.PathInfo; } }
-
-        public string ContentType { get { return httpReq.ContentType; } }
-
-        public string ResponseContentType { get { return httpReq.ResponseContentType; } }
-
         public void Dispose()
         {
         }

@@ -1,7 +1,6 @@
 // Stand-in for ServiceStack v3 (not served by NuGet): error DTOs and RequestLogEntry
 // (ServiceStack.ServiceInterface.ServiceModel) and RequestLogsFeature
 // (ServiceStack.ServiceInterface.Admin), written from the project's callers.
-using System;
 using ServiceStack.ServiceHost;
 using ServiceStack.WebHost.Endpoints;
 
@@ -22,25 +21,9 @@ namespace ServiceStack.ServiceInterface.ServiceModel
         public ResponseStatus ResponseStatus { get; set; }
     }
 
+    /// <summary>Named by IRequestLogger.GetLatestLogs only.</summary>
     public class RequestLogEntry
     {
-        public long Id { get; set; }
-
-        public DateTime DateTime { get; set; }
-
-        public string HttpMethod { get; set; }
-
-        public string AbsoluteUri { get; set; }
-
-        public string PathInfo { get; set; }
-
-        public string RequestBody { get; set; }
-
-        public object RequestDto { get; set; }
-
-        public object ResponseDto { get; set; }
-
-        public TimeSpan RequestDuration { get; set; }
     }
 }
 

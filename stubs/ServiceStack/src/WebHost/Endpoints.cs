@@ -27,31 +27,14 @@ namespace ServiceStack.WebHost.Endpoints
 
     public interface IAppHost
     {
-        IServiceRoutes Routes { get; }
-
         IContentTypeFilter ContentTypeFilters { get; }
-
-        List<IPlugin> Plugins { get; }
-
-        /// <summary>Run for every request before routing; a filter that closes the response ends the request.</summary>
-        List<Action<IHttpRequest, IHttpResponse>> PreRequestFilters { get; }
-
-        /// <summary>Run after the request DTO is bound, before the service; a filter that closes the response ends the request.</summary>
-        List<Action<IHttpRequest, IHttpResponse, object>> RequestFilters { get; }
-
-        /// <summary>Errors no service runner turned into a response (binding, filters, HandleException rethrowing).</summary>
-        HandleUncaughtExceptionDelegate ExceptionHandler { get; set; }
 
         /// <summary>Used by ServiceRunner.HandleException for exceptions thrown by services.</summary>
         HandleServiceExceptionDelegate ServiceExceptionHandler { get; set; }
 
         EndpointHostConfig Config { get; }
 
-        void SetConfig(EndpointHostConfig config);
-
         void Register<T>(T instance);
-
-        T TryResolve<T>();
     }
 
     public class EndpointHostConfig
@@ -62,12 +45,11 @@ namespace ServiceStack.WebHost.Endpoints
 
     public static class EndpointHost
     {
-        private static EndpointHostConfig config = new EndpointHostConfig();
+        private static readonly EndpointHostConfig config = new EndpointHostConfig();
 
         public static EndpointHostConfig Config
         {
             get { return config; }
-            internal set { config = value ?? new EndpointHostConfig(); }
         }
 
         public static bool DebugMode
@@ -97,7 +79,6 @@ namespace ServiceStack.WebHost.Endpoints
 
         protected AppHostBase(string serviceName, params Assembly[] assembliesWithServices)
         {
-            ServiceName = serviceName;
             this.assembliesWithServices = assembliesWithServices ?? new Assembly[0];
             Container = new Container();
             Plugins = new List<IPlugin>();
@@ -105,8 +86,6 @@ namespace ServiceStack.WebHost.Endpoints
             RequestFilters = new List<Action<IHttpRequest, IHttpResponse, object>>();
             EndpointHost.ContentTypeFilter = contentTypeFilters;
         }
-
-        public string ServiceName { get; private set; }
 
         public Container Container { get; private set; }
 
@@ -116,20 +95,18 @@ namespace ServiceStack.WebHost.Endpoints
 
         public List<IPlugin> Plugins { get; private set; }
 
+        /// <summary>Run for every request before routing; a filter that closes the response ends the request.</summary>
         public List<Action<IHttpRequest, IHttpResponse>> PreRequestFilters { get; private set; }
 
+        /// <summary>Run after the request DTO is bound, before the service; a filter that closes the response ends the request.</summary>
         public List<Action<IHttpRequest, IHttpResponse, object>> RequestFilters { get; private set; }
 
+        /// <summary>Errors no service runner turned into a response (binding, filters, HandleException rethrowing).</summary>
         public HandleUncaughtExceptionDelegate ExceptionHandler { get; set; }
 
         public HandleServiceExceptionDelegate ServiceExceptionHandler { get; set; }
 
         public EndpointHostConfig Config { get { return EndpointHost.Config; } }
-
-        public void SetConfig(EndpointHostConfig config)
-        {
-            EndpointHost.Config = config;
-        }
 
         public abstract void Configure(Container container);
 
@@ -146,11 +123,6 @@ namespace ServiceStack.WebHost.Endpoints
         public void Register<T>(T instance)
         {
             Container.Register(instance);
-        }
-
-        public T TryResolve<T>()
-        {
-            return Container.TryResolve<T>();
         }
 
         /// <summary>Hook for a runner of one operation; called once per operation, on its first request.</summary>
@@ -255,7 +227,7 @@ namespace ServiceStack.WebHost.Endpoints
                 throw new NotImplementedException(string.Format("Could not find method named {0}({1}) or Any({1}) on any service", verb, requestType.Name));
 
             var actionId = verb + " " + requestType.FullName;
-            var runner = runners.GetOrAdd(actionId, id => CreateRunner(id, verb, requestType, operation.Key, operation.Value));
+            var runner = runners.GetOrAdd(actionId, id => CreateRunner(requestType, operation.Value));
             var service = Container.CreateAutoWired(operation.Key);
             var requiresContext = service as IRequiresRequestContext;
             if (requiresContext != null)
@@ -263,14 +235,10 @@ namespace ServiceStack.WebHost.Endpoints
             return runner.Process(requestContext, service, requestDto);
         }
 
-        private IServiceRunner CreateRunner(string id, string verb, Type requestType, Type serviceType, MethodInfo method)
+        private IServiceRunner CreateRunner(Type requestType, MethodInfo method)
         {
             var actionContext = new ActionContext
             {
-                Id = id,
-                Verb = verb,
-                RequestType = requestType,
-                ServiceType = serviceType,
                 ServiceAction = (instance, request) =>
                 {
                     try
@@ -311,11 +279,6 @@ namespace ServiceStack.WebHost.Endpoints
         public int MaxConcurrentRequests { get; set; }
 
         public TimeSpan ConcurrencyWaitTimeout { get; set; }
-
-        public bool IsStarted
-        {
-            get { return listener != null && listener.IsListening; }
-        }
 
         public virtual void Start(string urlBase)
         {

@@ -239,19 +239,13 @@ namespace ServiceStack.WebHost.Endpoints.Extensions
             PathInfo = path.StartsWith("/") ? path : "/" + path;
         }
 
-        public object OriginalRequest { get { return request; } }
-
         public string OperationName { get; set; }
 
         public string HttpMethod { get { return request.HttpMethod; } }
 
         public string PathInfo { get; private set; }
 
-        public string RawUrl { get { return request.RawUrl; } }
-
         public string AbsoluteUri { get { return request.Url.AbsoluteUri; } }
-
-        public string UserHostAddress { get { return request.RemoteEndPoint == null ? null : request.RemoteEndPoint.Address.ToString(); } }
 
         public NameValueCollection Headers { get { return request.Headers; } }
 
@@ -346,8 +340,6 @@ namespace ServiceStack.WebHost.Endpoints.Extensions
         {
             this.response = response;
         }
-
-        public object OriginalResponse { get { return response; } }
 
         public int StatusCode
         {
