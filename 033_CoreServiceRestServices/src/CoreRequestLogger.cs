@@ -33,9 +33,8 @@ namespace CoreService.RestServices
             // pays for GetRawBody and truncation.
             if (ReadRequestBody(httpReq).IsNullOrEmpty())
             {
-                // With no body the prefix goes through as a format string, so braces in the URI or
-                // headers reach the formatter as placeholders.
-                Logger.DebugFormat(loggerPrefix);
+                // With no body the prefix is logged as it is, not as a format string.
+                Logger.Debug(loggerPrefix);
             }
             else
             {

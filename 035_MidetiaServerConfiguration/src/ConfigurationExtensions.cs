@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Autofac;
 using Autofac.Builder;
 
@@ -94,8 +95,7 @@ namespace Midetia.Server.Configuration
         }
 
         /// <summary>
-        /// Supplies an IList of TParamType, yet the match is on a parameter of type TParamType. A
-        /// parameter of list type is not matched by this check.
+        /// Supplies an IList of TParamType to every constructor parameter of that list type.
         /// </summary>
         public static IRegistrationBuilder<TService, TActivationData, TRegistrationStyle> WithListOfParametersFromConfiguration<TService, TActivationData, TRegistrationStyle, TParamType>(
             this IRegistrationBuilder<TService, TActivationData, TRegistrationStyle> builder,
@@ -105,7 +105,7 @@ namespace Midetia.Server.Configuration
             // The value is looked up only when the component is resolved, while the key is
             // recorded now, at registration.
             ConfigurationParameterMetadataRepository.Add(null, configurationKey);
-            return builder.WithParameter((info, context) => info.ParameterType == typeof(TParamType),
+            return builder.WithParameter((info, context) => info.ParameterType == typeof(IList<TParamType>),
                 (info, context) => context.Resolve<IConfiguration>().GetValueList<TParamType>(configurationKey));
         }
 

@@ -21,10 +21,10 @@ namespace Midetia.Server.Database.Oracle
         {
             this.RegisterColumnType(DbType.Xml, "XMLType");
             this.RegisterColumnType(DbType.Object, "Blob");
-            // In HQL the first argument is the XML column and the second the XPath, the reverse of
+            // In HQL the first argument is the XML column and the second the XPath, as in
             // Oracle's extract(xml, path).
-            this.RegisterFunction("xPathGetStringValue", new SQLFunctionTemplate(NHibernateUtil.String, "extract(?2, ?1).getStringVal()"));
-            this.RegisterFunction("xPathGetDecimalValue", new SQLFunctionTemplate(NHibernateUtil.Decimal, "extract(?2, ?1).getNumberVal()"));
+            this.RegisterFunction("xPathGetStringValue", new SQLFunctionTemplate(NHibernateUtil.String, "extract(?1, ?2).getStringVal()"));
+            this.RegisterFunction("xPathGetDecimalValue", new SQLFunctionTemplate(NHibernateUtil.Decimal, "extract(?1, ?2).getNumberVal()"));
             this.RegisterFunction("to_char", new SQLFunctionTemplate(NHibernateUtil.String, "to_char(?1, ?2)"));
         }
 

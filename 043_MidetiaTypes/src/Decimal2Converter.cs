@@ -30,7 +30,7 @@ namespace Midetia.Types
 
 		public override bool CanConvertFrom( ITypeDescriptorContext context, Type sourceType )
 		{
-			return sourceType == typeof( decimal ) || base.CanConvertFrom( context, sourceType );
+			return sourceType == typeof( decimal ) || sourceType == typeof( int ) || base.CanConvertFrom( context, sourceType );
 		}
 	}
 

@@ -38,6 +38,21 @@ namespace CoreService.Tests
         }
     }
 
+    public class EchoAnyRequest
+    {
+        public string Name { get; set; }
+    }
+
+    /// <summary>A catch-all handler on a path that shares its prefix with EchoService's.</summary>
+    public class EchoAnyService : IService
+    {
+        [AllowAnonymousAccess]
+        public object Any(EchoAnyRequest request)
+        {
+            return new EchoResponse { Greeting = "Hi " + request.Name };
+        }
+    }
+
     public sealed class RestHostFixture : IDisposable
     {
         private readonly IContainer container;
@@ -50,6 +65,7 @@ namespace CoreService.Tests
             foreach (var module in plugin.GetAutofacModules())
                 builder.RegisterModule(module);
             builder.RegisterModule(new CoreRestServicesModule());
+            builder.RegisterServiceStackRestOperationsFor<EchoAnyService>().Get<EchoAnyRequest>("/echo/any/{Name}");
             builder.RegisterServiceStackRestOperationsFor<EchoService>().Get<EchoRequest>("/echo/{Name}");
             container = builder.Build();
             plugin.Activate(container);
@@ -92,6 +108,7 @@ namespace CoreService.Tests
         {
             Assert.Contains("\"Greeting\":\"Hello Ann\"", Body(Get("/echo/Ann", "application/json")));
             Assert.Contains("<Greeting>Hello Bob</Greeting>", Body(Get("/echo/Bob", "application/xml")));
+            Assert.Contains("\"Greeting\":\"Hi Cy\"", Body(Get("/echo/any/Cy", "application/json")));
         }
 
         [Fact]

@@ -27,6 +27,8 @@ namespace Database.Tests
             this.dao = dao;
         }
 
+        public virtual string Name { get; set; }
+
         [Transaction]
         public virtual void Write(Property property, bool fail)
         {
@@ -100,6 +102,10 @@ namespace Database.Tests
 
             Assert.NotNull(dao.GetMarketPropertyBySid("{COMMITTED}"));
             Assert.Null(dao.GetMarketPropertyBySid("{ROLLED-BACK}"));
+
+            // A property of the proxied service reaches the service itself.
+            writer.Name = "writer";
+            Assert.Equal("writer", writer.Name);
         }
 
         [Fact]

@@ -1,12 +1,15 @@
 using System;
 using System.Collections;
+using System.Configuration;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using Autofac;
 using CentralaService.Bootstrap;
 using CentralaService.PerspectivExport;
+using CentralaService.PerspectivExport.Contract.Export;
 using CentralaService.PerspectivExport.Exceptions;
 using CentralaService.PerspectivExport.Export.DataByRestSenders;
 using CentralaService.Products.Contract.Entities;
@@ -14,6 +17,7 @@ using CentralaService.PromotionRefundations;
 using CentralaService.PromotionRefundations.Services;
 using CoreService.Bootstrap.Contract.Plugins;
 using CoreService.Database;
+using CoreService.Database.Contract.Setup;
 using CoreService.Utils.Contract;
 using CoreService.Utils.Contract.DateTimeTools;
 using Midetia.Server.Bootstrapper;
@@ -128,6 +132,30 @@ namespace Jobs.Tests
 
             Assert.Equal(sent, server.Requests.Count);
             Assert.Equal(progress, fixture.Sql("select svalue from properties order by lpropertyid").Cast<string>());
+
+            // A PLU without a unit is a configuration error, as a missing sale unit is.
+            fixture.Sql("insert into plu values (2, '5900000000024', borlandsysdate(), 101, null)");
+            fixture.Sql("update towar set czasmod = borlandsysdate() where ltowarref = 101");
+            var error = Assert.ThrowsAny<Exception>(() => fixture.Resolve<IDataToPerspectivExporter>().Export());
+            Assert.IsType<ConfigurationErrorsException>(error.InnerException);
+        }
+
+        [Fact]
+        public void Setup_number_is_read_back_as_it_was_written_whatever_the_process_culture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                var key = fixture.Resolve<ISetup>().GetRoot()["Parametry usługi"]["Perspectiv"]["Refundacja promocji"];
+                key.Set("Próg", 1.5m);
+
+                Assert.Equal(1.5m, key["Próg"].GetVal<decimal>());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -14,7 +14,7 @@ namespace Midetia.Tests
         public class TestPlugin : IPlugin
         {
             public IEnumerable<Module> GetAutofacModules() { return Enumerable.Empty<Module>(); }
-            public bool CanActivate() { return true; }
+            public virtual bool CanActivate() { return true; }
             public void Activate(ILifetimeScope scope) { }
             public void Deactivate(ILifetimeScope scope) { }
         }
@@ -25,6 +25,11 @@ namespace Midetia.Tests
         public class BasePlugin : TestPlugin { }
 
         public class UnrelatedPlugin : TestPlugin { }
+
+        public class InactivePlugin : TestPlugin
+        {
+            public override bool CanActivate() { return false; }
+        }
 
         private class RefusingStrategy : IPluginLoaderStrategy
         {
@@ -37,11 +42,11 @@ namespace Midetia.Tests
         }
 
         [Fact]
-        public void Loader_orders_dependencies_before_dependents_and_skips_refused_plugins()
+        public void Loader_orders_dependencies_before_dependents_and_skips_refused_and_inactive_plugins()
         {
             IEnumerable<IPlugin> registered;
             var loaded = new PluginLoader().LoadPlugins<IPlugin>(
-                new IPlugin[] { new DependentPlugin(), new UnrelatedPlugin(), new BasePlugin() },
+                new IPlugin[] { new DependentPlugin(), new UnrelatedPlugin(), new BasePlugin(), new InactivePlugin() },
                 EmptyDirectory(), new ContainerBuilder(), out registered, new RefusingStrategy());
 
             Assert.Equal(new[] { typeof(BasePlugin), typeof(DependentPlugin) }, loaded.Select(p => p.GetType()));

@@ -10,6 +10,7 @@ using CoreService.Bootstrap.Contract.Plugins;
 using CoreService.Utils.Contract;
 using Midetia.Server.Upgrader;
 using Midetia.Server.Upgrader.Contract;
+using Midetia.Server.Upgrader.DatabaseObjects;
 using Midetia.Server.Upgrader.UpgradeExecution;
 using Tests.Shared;
 using Xunit;
@@ -75,6 +76,15 @@ namespace Upgrader.Tests
                 Assert.Equal("Upgrade Duplicated number 1 is duplicated", error.Message);
                 Assert.False(container.Resolve<IUpgradeTools>().TableExists("CS_PROPERTY"));
             }
+        }
+
+        [Fact]
+        public void Database_object_source_is_read_from_the_resource_zip_past_its_folder_and_other_files()
+        {
+            // This assembly's Upgrader.Tests.DbObjectsSources.zip: objects/, objects/readme.txt, objects/test_object.1.2.sql.
+            var content = new ResourceDatabaseObjectProvider().GetObjectContent("test_object", "1.2");
+
+            Assert.Equal("create or replace view test_object as select 1 as one\n", content);
         }
 
         /// <summary>The README command: the program in bin/ with its config files, against an empty database.</summary>

@@ -15,7 +15,10 @@ namespace CentralaService.ExtendedScheduler.Job
         private readonly IScheduler Scheduler;
         private readonly TDelayProvider DelayProvider;
 
-        private ITrigger Trigger;
+        /// <summary>
+        /// Static, so it outlives the job instance of each firing; one per closed type.
+        /// </summary>
+        private static ITrigger Trigger;
 
         public JobDelayer(IScheduler scheduler, TDelayProvider delayProvider)
         {

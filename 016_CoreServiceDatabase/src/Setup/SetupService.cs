@@ -63,8 +63,13 @@ namespace CoreService.Database.Setup
             SetupKeyValueOnly entity = GetKeyValueOnly(key);
 
             // Runs the stored text through the value processor before conversion, so the type
-            // check applies to the processed text, not the raw one.
-            entity.Value = _setupKeyValueProcessor.ProcessKeyValue(entity.Value);
+            // check applies to the processed text, not the raw one. The cached entry keeps the raw
+            // text.
+            entity = new SetupKeyValueOnly
+            {
+                Value = _setupKeyValueProcessor.ProcessKeyValue(entity.Value),
+                ValueType = entity.ValueType
+            };
 
             T value = ConvertFromValueType<T>(key, entity);
 
@@ -164,9 +169,11 @@ namespace CoreService.Database.Setup
                     {
                         TypeConverter converter = TypeDescriptor.GetConverter(typeof(T));
 
-                        // ConvertFrom without a culture uses the current culture, while writes use
-                        // pl-PL for numbers, so a round trip depends on the process culture.
-                        value = converter.ConvertFrom(value);
+                        // Read with the culture that ConvertToValueType writes with: pl-PL for
+                        // numbers, the invariant culture otherwise.
+                        value = converter.ConvertFrom(null, entity.ValueType == SetupKeyValueType.NumericType
+                            ? CultureInfo.CreateSpecificCulture("pl-PL")
+                            : CultureInfo.InvariantCulture, value);
                     }
                     catch (Exception exception)
                     {

@@ -69,9 +69,10 @@ namespace CentralaService.PerspectivExport.Export
                 List<IGrouping<DateTime, RemovedGroup>> removedGroupsForProcessedDays;
 
                 Logger.InfoFormat("Product data export to perspectiv started");
-                // The run's end time is taken before the queries and pushed forward one second; it
-                // becomes the stored progress once all days of a kind are sent.
-                currentDate = BorlandDateTime.GetCurrentDateTime().AddSeconds(1);
+                // The run's end time is taken before the queries; it becomes the stored progress
+                // once all days of a kind are sent, so a change made while the run goes on is
+                // fetched again by the next run.
+                currentDate = BorlandDateTime.GetCurrentDateTime();
 
                 lastProductGroupsExportTime = ExportDateHandler.GetLastProductGroupsExportTime();
                 groupsForProcessedDays =

@@ -78,15 +78,16 @@ namespace CentralaService.PerspectivExport.Export
                 });
             }
 
-            // The unit of every PLU is also added with rate 1.0 when it is absent. ToList runs
-            // this side effect before MeasureUnits is assigned below, so that order must stay.
+            // The unit of every PLU is also added with rate 1.0 when it is absent; a missing PLU
+            // unit reaches the unit converter as null. ToList runs this side effect before
+            // MeasureUnits is assigned below, so that order must stay.
             dto.PluCodes = PluDao.GetProductPlu(product).Select(e =>
             {
-                if (!uniqueMeasureUnitsForSenderPackage.Exists(m => m.ShortName == MeasureUnitConverter.Convert(e.MeasureUnit.Id)))
+                if (!uniqueMeasureUnitsForSenderPackage.Exists(m => m.ShortName == MeasureUnitConverter.Convert(e.MeasureUnit?.Id)))
                 {
                     uniqueMeasureUnitsForSenderPackage.Add(new MeasureUnit
                     {
-                        ShortName = MeasureUnitConverter.Convert(e.MeasureUnit.Id),
+                        ShortName = MeasureUnitConverter.Convert(e.MeasureUnit?.Id),
                         ConversionRate = 1.0m
                     });
                 }

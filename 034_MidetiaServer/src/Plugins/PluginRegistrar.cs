@@ -10,9 +10,9 @@ namespace Midetia.Server.Plugins
             List<TPlugin> pluginInstances = new List<TPlugin>();
             foreach (var plugin in plugins)
             {
-                // The result of CanActivate is ignored, so a plugin is registered whatever it
-                // returns; only an exception from it stops registration.
-                plugin.CanActivate();
+                // A plugin whose CanActivate returns false is neither registered nor activated.
+                if (!plugin.CanActivate())
+                    continue;
 
                 var pluginsModules = plugin.GetAutofacModules();
                 // Modules are registered in the order the plugins arrive, which PluginLoader has

@@ -29,9 +29,8 @@ namespace Midetia.Server.Configuration.CommandLine
                                    PluginCommandLineOptionMetadatas = GetCommandLineOptionMetadatas(plugins),
                                    ValidationActions = new List<Action<List<string>>>(),
                                };
-                // Validation runs over this list, not over metadata.ValidationActions, so the
-                // checks queued during parsing are not what gets run here.
-                var validationActions = new List<Action<List<string>>>();
+                // Validation runs the checks queued during parsing.
+                var validationActions = metadata.ValidationActions;
                 var commandLineParameters = CreateCommandLineParameters(os, metadata, args);
                 ValidateOptions(validationActions);
                 // Help is checked only after validation, so a run with errors exits with -1 before

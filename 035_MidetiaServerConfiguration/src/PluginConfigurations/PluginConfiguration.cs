@@ -114,7 +114,16 @@ namespace Midetia.Server.Configuration.PluginConfigurations
             }
             string valueNoEnvironmentVariable = Config.AppSettings.Settings[key].Value;
             valueNoEnvironmentVariable = Environment.ExpandEnvironmentVariables(valueNoEnvironmentVariable);
-            value = (T)Convert.ChangeType(valueNoEnvironmentVariable, typeof(T));
+            try
+            {
+                value = (T)Convert.ChangeType(valueNoEnvironmentVariable, typeof(T));
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+            {
+                // A value that cannot be converted gives false and the default, as the interface says.
+                value = default(T);
+                return false;
+            }
             return true;
         }
 

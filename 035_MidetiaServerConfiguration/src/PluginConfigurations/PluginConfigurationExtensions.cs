@@ -1,7 +1,9 @@
 namespace Midetia.Server.Configuration.PluginConfigurations
 {
     using System;
+    using System.Collections.Generic;
     using System.Configuration;
+    using System.Linq;
     using System.Reflection;
     using Autofac;
     using Autofac.Builder;
@@ -77,10 +79,12 @@ namespace Midetia.Server.Configuration.PluginConfigurations
             // Matches by type, so every constructor parameter of type TParamType gets the same
             // configuration value; use the named overload when a constructor has two of them.
             Func<ParameterInfo, IComponentContext, bool> predicate = (info, context) => info.ParameterType == typeof(TParamType);
-            // The converter argument is never applied here; the raw configured value is passed
-            // through.
+            // The configured value goes through the converter when one is given.
             Func<ParameterInfo, IComponentContext, object> getter = (info, context) =>
-                context.Resolve<IPluginConfiguration<TPlugin>>().GetValue<TParamType>(configurationKey);
+            {
+                var value = context.Resolve<IPluginConfiguration<TPlugin>>().GetValue<TParamType>(configurationKey);
+                return valueFromConfigurationConverter == null ? value : valueFromConfigurationConverter(value);
+            };
 
             return builder.WithParameter(predicate, getter);
         }
@@ -119,11 +123,14 @@ namespace Midetia.Server.Configuration.PluginConfigurations
             string pluginName = typeof(TPlugin).Name;
             ConfigurationParameterMetadataRepository.Add(pluginName, configurationKey);
 
-            // Matches any parameter whose type is exactly TParamType, yet the value given is a
-            // list of TParamType.
-            Func<ParameterInfo, IComponentContext, bool> predicate = (info, context) => info.ParameterType == typeof(TParamType);
+            // Matches any parameter whose type is exactly the list of TParamType that is given;
+            // each configured value goes through the converter when one is given.
+            Func<ParameterInfo, IComponentContext, bool> predicate = (info, context) => info.ParameterType == typeof(IList<TParamType>);
             Func<ParameterInfo, IComponentContext, object> getter = (info, context) =>
-                context.Resolve<IPluginConfiguration<TPlugin>>().GetValueList<TParamType>(configurationKey);
+            {
+                var values = context.Resolve<IPluginConfiguration<TPlugin>>().GetValueList<TParamType>(configurationKey);
+                return valueFromConfigurationConverter == null ? values : values.Select(valueFromConfigurationConverter).ToList();
+            };
 
             return builder.WithParameter(predicate, getter);
         }

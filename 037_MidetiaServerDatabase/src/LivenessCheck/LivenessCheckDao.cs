@@ -21,11 +21,13 @@ namespace Midetia.Server.Database.LivenessCheck
         {
             var time = HibernateTemplate.Execute(session =>
             {
-                var command = session.Connection.CreateCommand();
-                // Oracle dialects need SYSDATE from DUAL; all others get SELECT CURRENT_DATE. A
-                // scalar that is not a DateTime makes the cast throw.
-                command.CommandText = dialect is NH.Dialect.Oracle8iDialect ? "SELECT SYSDATE FROM DUAL" : "SELECT CURRENT_DATE";
-                return (DateTime)command.ExecuteScalar();
+                using (var command = session.Connection.CreateCommand())
+                {
+                    // Oracle dialects need SYSDATE from DUAL; all others get SELECT CURRENT_DATE. A
+                    // scalar that is not a DateTime makes the cast throw.
+                    command.CommandText = dialect is NH.Dialect.Oracle8iDialect ? "SELECT SYSDATE FROM DUAL" : "SELECT CURRENT_DATE";
+                    return (DateTime)command.ExecuteScalar();
+                }
             });
             return time;
         }

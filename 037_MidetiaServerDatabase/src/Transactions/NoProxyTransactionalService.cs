@@ -74,7 +74,7 @@ namespace Midetia.Server.Database.Transactions
                                        {
                                            transactionDelegate();
                                            return null;
-                                       }, isReadOnly, propagation);
+                                       }, isReadOnly, propagation, 3);
         }
 
         /// <summary>
@@ -86,11 +86,12 @@ namespace Midetia.Server.Database.Transactions
         /// <param name="isReadOnly">Inits a transaction to read only mode</param>
         /// <param name="propagation"></param>
         /// <returns></returns>
-        private TResult ProceedInTransaction<TResult>(Func<TResult> transactionDelegate, bool isReadOnly, TransactionPropagation propagation)
+        private TResult ProceedInTransaction<TResult>(Func<TResult> transactionDelegate, bool isReadOnly, TransactionPropagation propagation, int callerFrame = 2)
         {
-            // Depth 3 counts frames up from this method. Adding or removing a wrapper between the
-            // public entry point and here changes which method name gets logged.
-            string callerMethodName = new System.Diagnostics.StackFrame(3).GetMethod().Name;
+            // callerFrame counts frames up from this method: 2 from the generic entry points, 3
+            // through the Action wrapper. Adding or removing a wrapper between the public entry
+            // point and here changes which method name gets logged.
+            string callerMethodName = new System.Diagnostics.StackFrame(callerFrame).GetMethod().Name;
             TResult result;
             var defaultTransactionDefinition = PrepareTransactionDefinition(isReadOnly, propagation);
             ITransactionStatus ts = PlatformTransactionManager.GetTransaction(defaultTransactionDefinition);
@@ -107,7 +108,7 @@ namespace Midetia.Server.Database.Transactions
                 {
                     // For example, the third new transaction started from a method named Save is
                     // tagged "Save[3]".
-                    var counter = ++transactionCounter;
+                    var counter = System.Threading.Interlocked.Increment(ref transactionCounter);
                     string callerAttributes = string.Format("{0}[{1}]", callerMethodName, counter);
                     result = noProxyTransactionalServiceArgs.TransactionSynchronizationStrategy.SynchronizeExecution(defaultTransactionDefinition, ts, transactionDelegate, callerAttributes);
                 }

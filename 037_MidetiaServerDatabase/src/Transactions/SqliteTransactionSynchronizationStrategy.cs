@@ -18,6 +18,7 @@ namespace Midetia.Server.Database.Transactions
         private static readonly object SyncRoot = new object();
         private readonly ManualResetEvent resetEvent = new ManualResetEvent(false);
         private readonly LinkedList<ITransactionStatus> pendingTransactions = new LinkedList<ITransactionStatus>();
+        private Thread runningThread;
 
         public void SynchronizeExecution(ITransactionDefinition transactionDefinition, ITransactionStatus transactionStatus, Action serviceInvocation, string serviceInvocationName)
         {
@@ -31,7 +32,7 @@ namespace Midetia.Server.Database.Transactions
         public T SynchronizeExecution<T>(ITransactionDefinition transactionDefinition, ITransactionStatus transactionStatus, Func<T> serviceInvocation, string serviceInvocationName)
         {
             T result;
-            if (transactionStatus.IsNewTransaction)
+            if (transactionStatus.IsNewTransaction && runningThread != Thread.CurrentThread)
             {
                 EnqueueTransaction(transactionStatus);
                 // A waiter loops until it is at the head of the list; Set wakes every waiter, and
@@ -45,10 +46,12 @@ namespace Midetia.Server.Database.Transactions
                 {
                     // Reset makes later arrivals block while this transaction runs.
                     resetEvent.Reset();
+                    runningThread = Thread.CurrentThread;
                     result = serviceInvocation();
                 }
                 finally
                 {
+                    runningThread = null;
                     // Removal and Set happen in finally, so an exception thrown by the service
                     // still lets the next transaction run.
                     DequeueTransaction(transactionStatus);
@@ -57,8 +60,8 @@ namespace Midetia.Server.Database.Transactions
             }
             else
             {
-                // A nested transaction is already running under the queued outer one, so it skips
-                // the queue and cannot deadlock on itself.
+                // A nested transaction, or a new one started by the thread of the running one, runs
+                // under the queued outer one, so it skips the queue and cannot deadlock on itself.
                 return serviceInvocation();
             }
 

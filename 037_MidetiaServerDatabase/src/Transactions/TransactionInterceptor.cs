@@ -14,8 +14,7 @@ namespace Midetia.Server.Database.Transactions
     internal class TransactionInterceptor : ITransactionInterceptor
     {
         /// <summary>
-        /// The counter is static and incremented without a lock, so it only labels transactions in
-        /// names; it is not a unique id.
+        /// The counter is static and incremented atomically; it only labels transactions in names.
         /// </summary>
         private static int transactionCounter = 0;
 
@@ -35,11 +34,12 @@ namespace Midetia.Server.Database.Transactions
 
         public void Intercept(IInvocation invocation)
         {
-            // Property accessors and other special-name methods are not proceeded at all, so calls
-            // to them through the proxy never reach the target.
+            // Property accessors and other special-name methods reach the target with no
+            // transaction.
             if (invocation.Method.IsSpecialName)
             {
                 logger.DebugFormat("Skipped (special name) {0}", invocation.Method.Name);
+                invocation.Proceed();
                 return;
             }
 
@@ -73,7 +73,7 @@ namespace Midetia.Server.Database.Transactions
                 // ones run inline.
                 if (transactionStatus.IsNewTransaction)
                 {
-                    var currentTransaction = ++transactionCounter;
+                    var currentTransaction = System.Threading.Interlocked.Increment(ref transactionCounter);
                     transactionSynchronizationStrategy.SynchronizeExecution(transactionDefinition, transactionStatus, invocation.Proceed, string.Format("{0}[{1}]", invocation.Method.Name, currentTransaction));
                 }
                 else

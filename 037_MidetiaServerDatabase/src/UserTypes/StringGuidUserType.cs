@@ -55,7 +55,8 @@ namespace Midetia.Server.Database.UserTypes
 
         public object Replace(object original, object target, object owner)
         {
-            return target;
+            // Immutable values: a merge takes the detached entity's value as it is.
+            return original;
         }
 
         public object Assemble(object cached, object owner)

@@ -102,7 +102,8 @@ namespace Midetia.Server.Database.UserTypes
 
         public object Replace(object original, object target, object owner)
         {
-            return target;
+            // Immutable values: a merge takes the detached entity's value as it is.
+            return original;
         }
 
         public Type ReturnedType

@@ -17,28 +17,32 @@ namespace Midetia.Server.ServiceStack.Permissions
 
 		public bool AllowsAnonymousAccess(IHttpRequest request, object requestDto)
 		{
-			var restPathMatch = servicePermissions.FirstOrDefault(r => r.MatchesRestPath(request.PathInfo));
-			if (restPathMatch == null)
+			var restPathMatches = servicePermissions.Where(r => r.MatchesRestPath(request.PathInfo)).ToList();
+			if (!restPathMatches.Any())
 			{
 				var message = string.Format("Requested operation does not exist: {0}", request.PathInfo);
 				throw new HttpError(HttpStatusCode.NotImplemented, "501", message);
 			}
 
 			var restOperationId = RestPermissionTools.GenerateRestOperationId(request.HttpMethod, requestDto.GetType());
-			return restPathMatch.AllowsAnonymousAccess(restOperationId);
+			// Services whose paths share a prefix all match; only the one that serves the
+			// operation knows its id.
+			return restPathMatches.Any(r => r.AllowsAnonymousAccess(restOperationId));
 		}
 
 		public bool HasPermissionForOperation(string sessionId, IHttpRequest request, object requestDto)
 		{
-			var restPathMatch = servicePermissions.FirstOrDefault(r => r.MatchesRestPath(request.PathInfo));
-			if (restPathMatch == null)
+			var restPathMatches = servicePermissions.Where(r => r.MatchesRestPath(request.PathInfo)).ToList();
+			if (!restPathMatches.Any())
 			{
 				var message = string.Format("Requested operation does not exist: {0}", request.PathInfo);
 				throw new HttpError(HttpStatusCode.NotImplemented, "501", message);
 			}
 
 			var restOperationId = RestPermissionTools.GenerateRestOperationId(request.HttpMethod, requestDto.GetType());
-			return restPathMatch.HasPermissionForOperation(sessionId, restOperationId);
+			// Services whose paths share a prefix all match; only the one that serves the
+			// operation knows its id.
+			return restPathMatches.Any(r => r.HasPermissionForOperation(sessionId, restOperationId));
 		}
 
 		public void RegisterRestPath(System.Type serviceType, string path)

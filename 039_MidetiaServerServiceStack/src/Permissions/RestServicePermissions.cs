@@ -21,7 +21,7 @@ namespace Midetia.Server.ServiceStack.Permissions
 		public bool AllowsAnonymousAccess(string restOperationId)
 		{
 			Attribute permission;
-			if (restOperationToPermissionAttributeMap.TryGetValue(restOperationId, out permission))
+			if (TryGetPermission(restOperationId, out permission))
 			{
 				if (permission is AllowAnonymousAccessAttribute)
 				{
@@ -35,7 +35,7 @@ namespace Midetia.Server.ServiceStack.Permissions
 		public bool HasPermissionForOperation(string sessionId, string restOperationId)
 		{
 			Attribute permission;
-			if (restOperationToPermissionAttributeMap.TryGetValue(restOperationId, out permission))
+			if (TryGetPermission(restOperationId, out permission))
 			{
 				if (permission is AllowAnonymousAccessAttribute)
 				{
@@ -59,6 +59,15 @@ namespace Midetia.Server.ServiceStack.Permissions
 			}
 
 			return false;
+		}
+
+		/// <summary>
+		/// A verb without a handler of its own is served by the catch-all Any handler, stored as ANY.
+		/// </summary>
+		private bool TryGetPermission(string restOperationId, out Attribute permission)
+		{
+			return restOperationToPermissionAttributeMap.TryGetValue(restOperationId, out permission)
+				|| restOperationToPermissionAttributeMap.TryGetValue("ANY" + restOperationId.Substring(restOperationId.IndexOf('/')), out permission);
 		}
 
 		public void RegisterRestPath(string fullPath)

@@ -79,6 +79,11 @@ namespace Midetia.Server.Upgrader.DatabaseObjects
                         ZipConstants.DefaultCodePage = 65001;
                         using (var zipFile = new ZipFile(resourceStream)) {
                             foreach (ZipEntry zipEntry in zipFile) {
+                                // Folders and files not named "name.version.extension" hold no
+                                // object source.
+                                if (!zipEntry.IsFile || Path.GetFileName(zipEntry.Name).Count(c => c == '.') < 2) {
+                                    continue;
+                                }
                                 string name;
                                 string version;
                                 ParseFileName(zipEntry.Name, out name, out version);
@@ -106,7 +111,7 @@ namespace Midetia.Server.Upgrader.DatabaseObjects
 
         /// <summary>
         /// For "proc.1.2.sql", name is "proc" (up to the first dot) and version is "1.2" (up to the
-        /// last dot). A file name without a dot makes Substring throw.
+        /// last dot). The file name must hold two dots at least.
         /// </summary>
         private void ParseFileName(string fileName, out string name, out string version)
         {

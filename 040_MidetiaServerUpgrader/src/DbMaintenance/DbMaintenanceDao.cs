@@ -371,8 +371,7 @@ namespace Midetia.Server.Upgrader.DbMaintenance
 		public bool ColumnExistsInTable(string tableName, string columnName)
 		{
 			// SQLite has no catalog query for columns here, so the column is probed by selecting
-			// it. A "no such column" error means false. Any other exception is swallowed and the
-			// code goes on to the other dialect checks, which end in NotSupportedException.
+			// it. A "no such column" error means false; any other exception is rethrown.
 			if (HibernateTemplate.GetDialect() is SQLiteDialect)
 			{
 				try
@@ -390,6 +389,8 @@ namespace Midetia.Server.Upgrader.DbMaintenance
 						return false;
 					}
 
+					throw;
+
 				}
 			}
             
@@ -401,10 +402,9 @@ namespace Midetia.Server.Upgrader.DbMaintenance
             }
             if (HibernateTemplate.GetDialect() is Oracle8iDialect)
             {
-                // The table name is lowercased and compared without lower() on the catalog column,
-                // while the column name is uppercased. Only table names stored in lower case,
-                // which Oracle keeps only when they were created quoted, will match here.
-                return ExecuteParameterizedScalar("select count(table_name) from USER_TAB_COLS where TABLE_NAME = :p0 AND UPPER(COLUMN_NAME) = :p1 ", tableName.ToLower(), columnName.ToUpper()) > 0;
+                // Both table names are lowercased, as in TableExists, and the column name is
+                // uppercased, so the match ignores case.
+                return ExecuteParameterizedScalar("select count(table_name) from USER_TAB_COLS where lower(TABLE_NAME) = :p0 AND UPPER(COLUMN_NAME) = :p1 ", tableName.ToLower(), columnName.ToUpper()) > 0;
             }
             throw new NotSupportedException("Database is not supported");
 		}

@@ -648,9 +648,10 @@ namespace Midetia.Server.Upgrader.DbMaintenance
             {
                 // Names are compared exactly and case-sensitively. Because of that, the
                 // oldColumnName check earlier must also use the exact case. If the new name
-                // already exists as another column, Add throws on the duplicate key.
+                // already exists as another column, Add throws on the duplicate key. Each
+                // definition starts with its column name, which is replaced by the new one.
                 var newName = definition.Key == oldColumnName ? newColumnName : definition.Key;
-                replacedColumnDefinitions.Add(newName, definition.Value);
+                replacedColumnDefinitions.Add(newName, newName + definition.Value.Substring(definition.Key.Length));
             }
 
             this.RebuildTableSchema(tableName, replacedColumnDefinitions, columnsDefinitions);
@@ -711,6 +712,15 @@ namespace Midetia.Server.Upgrader.DbMaintenance
             var oldColumnsString = string.Join(",", oldColumnsDefinitions.Keys);
 
             var newColumnsDefinitionsString = string.Join(",", newColumnsDefinitions.Values);
+            // A key of several columns is kept as a table constraint, each column under its new
+            // name, found by its position in the old list; dropping one of them fails here.
+            var keyColumns = PrimaryKeyColumns(this.ExecuteQuery(string.Format("PRAGMA table_info('{0}')", tableName)));
+            if (keyColumns.Count > 1)
+            {
+                var oldNames = oldColumnsDefinitions.Keys.ToList();
+                newColumnsDefinitionsString += string.Format(",PRIMARY KEY ({0})", string.Join(",",
+                    keyColumns.Select(name => newColumnsDefinitions.Keys.ElementAt(oldNames.IndexOf(name)))));
+            }
 
             // The first eight characters of a GUID give a short name, such as "backup_3f2a9c1e",
             // that is unlikely to clash with an existing table.
@@ -765,10 +775,11 @@ namespace Midetia.Server.Upgrader.DbMaintenance
             // The table name is placed inside single quotes without escaping.
             var query = string.Format("PRAGMA table_info('{0}')", tableName);
             var columnDefinitionQueryResult = this.ExecuteQuery(query);
+            var singleKey = PrimaryKeyColumns(columnDefinitionQueryResult).Count == 1;
             foreach (var columnInfo in columnDefinitionQueryResult)
             {
                 var columnName = columnInfo[1].ToString();
-                var columnDefinition = CreateColumnDefinition(columnInfo);
+                var columnDefinition = CreateColumnDefinition(columnInfo, singleKey);
                 columnsDefinitions.Add(columnName, columnDefinition);
             }
 
@@ -782,21 +793,32 @@ namespace Midetia.Server.Upgrader.DbMaintenance
         /// A result of PRAGMA Query, used to extract information about existing columns in table that is being dropped.
         /// </param>
         /// <returns>A single string representing a SQL code useful for retrieving information now to a column during table rebuild.</returns>
-        private static string CreateColumnDefinition(object[] columnDefinitionQueryResult)
+        private static string CreateColumnDefinition(object[] columnDefinitionQueryResult, bool singleKey)
         {
             string columnName = columnDefinitionQueryResult[1].ToString();
             string columnDefinition = columnDefinitionQueryResult[2].ToString();
             string nullability = columnDefinitionQueryResult[3].ToString() == "1" ? "NOT NULL" : string.Empty;
             string defaultConstraint = columnDefinitionQueryResult[4] is DBNull ? string.Empty : string.Format("DEFAULT {0}", columnDefinitionQueryResult[4]);
-            // Any column flagged as a primary key gets PRIMARY KEY AUTOINCREMENT. SQLite accepts
-            // AUTOINCREMENT only on a single INTEGER PRIMARY KEY column, so other primary keys
-            // fail when the table is recreated. A composite key reports positions 2 and above in
-            // this field, which do not match "1".
-            string primaryKey = columnDefinitionQueryResult[5].ToString() == "1" ? "PRIMARY KEY AUTOINCREMENT" : string.Empty;
+            // The column of a single-column key gets PRIMARY KEY, with AUTOINCREMENT only for
+            // INTEGER, the one type SQLite accepts it on. A key of several columns is added as a
+            // table constraint by RebuildTableSchema.
+            string primaryKey = singleKey && columnDefinitionQueryResult[5].ToString() == "1"
+                ? (columnDefinition.Equals("INTEGER", StringComparison.OrdinalIgnoreCase) ? "PRIMARY KEY AUTOINCREMENT" : "PRIMARY KEY")
+                : string.Empty;
             // Empty parts leave extra spaces, for example "Id INTEGER  PRIMARY KEY AUTOINCREMENT
             // ", which SQLite accepts.
             string colDef = string.Format("{0} {1} {2} {3} {4}", columnName, columnDefinition, nullability, primaryKey, defaultConstraint);
             return colDef;
+        }
+
+        /// <summary>
+        /// Names of the primary key columns of a PRAGMA table_info result, in key order.
+        /// </summary>
+        private static IList<string> PrimaryKeyColumns(IEnumerable<object[]> columnDefinitionQueryResult)
+        {
+            return columnDefinitionQueryResult.Where(columnInfo => Convert.ToInt32(columnInfo[5]) > 0)
+                .OrderBy(columnInfo => Convert.ToInt32(columnInfo[5]))
+                .Select(columnInfo => columnInfo[1].ToString()).ToList();
         }
     }
 }
