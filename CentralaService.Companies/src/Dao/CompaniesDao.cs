@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
@@ -36,7 +37,7 @@ namespace CentralaService.Companies.Dao
         /// The filter is translated to SQL by QueryOver, so it may use only mapped properties; an
         /// empty result gives an empty list.
         /// </summary>
-        public IList<Company> GetCompanies(Expression<System.Func<CentralaService.Companies.Contract.Entities.Company, bool>> expression)
+        public IList<Company> GetCompanies(Expression<Func<Company, bool>> expression)
         {
             return Session.QueryOver<Company>().Where(expression).List();    
         }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Autofac;
 using CentralaService.Database.Oracle;
+using CentralaService.Users;
 using Midetia.Server.Plugins;
 
 namespace CentralaService.Companies
@@ -10,7 +11,7 @@ namespace CentralaService.Companies
     /// </summary>
     [PluginDependency(typeof(OracleDatabasePlugin))]
     // The mappings reference User, whose mapping is in the Users plugin's assembly.
-    [PluginDependency(typeof(CentralaService.Users.UsersPlugin))]
+    [PluginDependency(typeof(UsersPlugin))]
     public class CompaniesPlugin : IPlugin
     {
         /// <summary>
