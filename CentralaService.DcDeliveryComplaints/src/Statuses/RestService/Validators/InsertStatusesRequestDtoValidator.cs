@@ -32,7 +32,7 @@ namespace CentralaService.DcDeliveryComplaints.Statuses.RestService.Validators
             RuleFor(x => x.ComplaintStatus).NotEmpty();
             // The decision is required only for Finished complaints; for any other status it may
             // be null.
-            RuleFor(x => x.ComplaintDecision).NotEmpty().When(x => x.ComplaintStatus == ComplaintStatus.Finished).WithMessage("{PropertyName} is required when ComplaintStatus is {0}", 5);
+            RuleFor(x => x.ComplaintDecision).NotEmpty().When(x => x.ComplaintStatus == ComplaintStatus.Finished).WithMessage("{PropertyName} is required when ComplaintStatus is {0}", (int)ComplaintStatus.Finished);
         }
     }
 }

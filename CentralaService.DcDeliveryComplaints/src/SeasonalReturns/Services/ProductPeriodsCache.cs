@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using CentralaService.Documents.Contract.Config;
 using CentralaService.DcDeliveryComplaints.Entities;
 using CentralaService.DcDeliveryComplaints.Db;
@@ -49,15 +50,15 @@ namespace CentralaService.DcDeliveryComplaints.SeasonalReturns.Services
 			return new TimestampedPeriods
 			{
 				TimeStamp = GetLastUpdateTime(),
-				ProductPeriods = new Lazy<System.Collections.Generic.IList<SeasonalReturnPeriod>>(() => _dao.GetProductPeriods())
+				ProductPeriods = new Lazy<IList<SeasonalReturnPeriod>>(() => _dao.GetProductPeriods())
 			};
 		}
 
 		private DateTime GetLastUpdateTime()
 		{
-			var property = _propertyDao.GetProperty("{D31B7FCA-D7EB-4ACB-BEFA-4671AF90974C}");
-			// With no property stored yet, 2000-01-01 is used, so any later If-Modified-Since date
-			// returns nothing.
+			var property = _propertyDao.GetProperty(CsProperties.LastImportTimeGuid);
+			// With no value stored in the property yet, 2000-01-01 is used, so any later
+			// If-Modified-Since date returns nothing.
 			return property == null ? new DateTime(2000, 1, 1, 0, 0, 0) : property.ParseUsualDateTime();
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CentralaService.DcDeliveryComplaints.Entities;
 using CentralaService.DcDeliveryComplaints.SeasonalReturns.Dto;
@@ -37,7 +38,7 @@ namespace CentralaService.DcDeliveryComplaints.SeasonalReturns.Services
 			};
 		}
 
-		private static SeasonalReturnPeriodsDto PeriodsToDto(System.Collections.Generic.IList<SeasonalReturnPeriod> periods)
+		private static SeasonalReturnPeriodsDto PeriodsToDto(IList<SeasonalReturnPeriod> periods)
 		{
 			return new SeasonalReturnPeriodsDto
 			{

@@ -24,13 +24,13 @@ namespace CentralaService.DcDeliveryComplaints.SeasonalReturns.Services
 		}
 
 		/// <summary>
-		/// The property lock is taken first so concurrent PUTs run one after another and compare
-		/// against committed periods.
+		/// The property row is locked first (NOWAIT), so a concurrent PUT fails at once instead of
+		/// running alongside, and the comparison is against committed periods.
 		/// </summary>
 		[Transaction]
 		public virtual void InsertSeasonalReturnPeriods(DateTime date, SeasonalReturnPeriodsDto request)
 		{
-			_propertyDao.GetPropertyWithLock("{D31B7FCA-D7EB-4ACB-BEFA-4671AF90974C}");
+			_propertyDao.GetPropertyWithLock(CsProperties.LastImportTimeGuid);
 
 			// An unchanged set returns early, leaving the stored rows and the last-update
 			// timestamp untouched, so readers' If-Modified-Since still matches.
@@ -42,7 +42,7 @@ namespace CentralaService.DcDeliveryComplaints.SeasonalReturns.Services
 			_periodDao.SaveProductPeriods(DtoToPeriods(request));
 			// The timestamp is only moved when periods change; the cache and GET compare against
 			// it.
-			_propertyDao.UpdateProperty("{D31B7FCA-D7EB-4ACB-BEFA-4671AF90974C}", date.FormatUsualDateTime());
+			_propertyDao.UpdateProperty(CsProperties.LastImportTimeGuid, date.FormatUsualDateTime());
 		}
 
 		/// <summary>
