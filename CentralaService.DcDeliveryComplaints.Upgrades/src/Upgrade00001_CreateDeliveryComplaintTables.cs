@@ -1,8 +1,6 @@
 using Midetia.Server.Upgrader.Contract;
 using System.Data;
 using NHibernate.Mapping;
-using Table = NHibernate.Mapping.Table;
-using ForeignKey = NHibernate.Mapping.ForeignKey;
 using CoreService.UpgradeUtils.Contract;
 
 namespace CentralaService.DcDeliveryComplaints.Upgrades
@@ -93,7 +91,7 @@ namespace CentralaService.DcDeliveryComplaints.Upgrades
         {
             // Links each line to its complaint by id; the referenced table is the one created
             // first in Execute.
-            ForeignKey foreignKey = ((Table)table).CreateForeignKey(
+            ForeignKey foreignKey = table.CreateForeignKey(
                 "cs_delcompos_delcom_id_fk",
                 new[] { new Column("delivery_complaint_id") },
                 DeliveryComplaintTable,

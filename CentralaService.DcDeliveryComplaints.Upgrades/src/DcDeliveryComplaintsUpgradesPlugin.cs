@@ -7,7 +7,7 @@ namespace CentralaService.DcDeliveryComplaints.Upgrades
     // ReSharper disable once UnusedMember.Global
     public class DcDeliveryComplaintsUpgradesPlugin : IUpgradePlugin
     {
-        public IEnumerable<Autofac.Module> GetAutofacModules()
+        public IEnumerable<Module> GetAutofacModules()
         {
             // Registers every upgrade class found in this assembly, so a new numbered upgrade
             // needs no other registration.
