@@ -5,7 +5,7 @@ namespace CentralaService.Documents
     using System.IO;
     using System.Xml;
     using System.Xml.Serialization;
-    using global::CentralaService.Documents.Contract.Config;
+    using CentralaService.Documents.Contract.Config;
 
     /// <summary>
     /// Class representing DocumentsModule.
