@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Collections.Generic;
 using CentralaService.DocumentsService.Dto;
@@ -58,17 +59,17 @@ namespace CentralaService.DocumentsService.SendDcDeliveryComplaints
 		/// </summary>
 		private static DeliveryType GetDeliveryType(DocumentDto dto)
 		{
-			var deliverType = dto.Infos
-					.Where(i => i.Guid == "{44323EAC-16A8-4480-B98D-9BC9135DEFB1}")
+			var deliveryTypeInfos = dto.Infos
+					.Where(i => i.Guid == DocumentInfoTypes.DeliveryType)
 					.ToList();
 
-			if(deliverType.Count != 1)
+			if(deliveryTypeInfos.Count != 1)
 				return DeliveryType.Dry;
 
-			var deliveryTypeString = deliverType.Single().Value ?? "";
+			var deliveryTypeString = deliveryTypeInfos.Single().Value ?? "";
 
 			DeliveryType deliveryType;
-			if(System.Enum.TryParse(deliveryTypeString, true, out deliveryType))
+			if(Enum.TryParse(deliveryTypeString, true, out deliveryType))
 				return deliveryType;
 
 			throw new HttpRuntimeException(IncorrectDeliveryType, deliveryTypeString);
@@ -99,7 +100,7 @@ namespace CentralaService.DocumentsService.SendDcDeliveryComplaints
 		/// </summary>
 		private static int? GetInvoicePosNumber(PositionDto posDto)
 		{
-			var invoicePositionString = posDto.Infos.Where(i => i.Guid == "{56A930DA-4018-4D81-AC96-CBA1EDA23051}").Select(i => i.Value).FirstOrDefault();
+			var invoicePositionString = posDto.Infos.Where(i => i.Guid == DocumentPosInfoTypes.DeliveryImportExternalLineNumber).Select(i => i.Value).FirstOrDefault();
 			if(invoicePositionString == null)
 				return null;
 			
@@ -116,7 +117,7 @@ namespace CentralaService.DocumentsService.SendDcDeliveryComplaints
 		/// </summary>
 		private static string GetSupplierProductIndex(PositionDto posDto)
 		{
-			var supplierProductIndexes = posDto.Infos.Where(i => i.Guid == "{D8617F7D-6AE6-4D5F-B5BA-ADFE38939424}").ToList();
+			var supplierProductIndexes = posDto.Infos.Where(i => i.Guid == DocumentPosInfoTypes.SapIndex).ToList();
 			if(supplierProductIndexes.Count != 1)
 				throw new HttpRuntimeException(MissingSupplierProductIndex, posDto.No);
 
@@ -125,7 +126,7 @@ namespace CentralaService.DocumentsService.SendDcDeliveryComplaints
 
 		private static string GetUserRemarks(PositionDto posDto)
 		{
-			return posDto.Infos.Where(i => i.Guid == "{02ED94D4-B8CB-4878-9AF8-20D484CD817D}").Select(i => i.Value).FirstOrDefault();
+			return posDto.Infos.Where(i => i.Guid == DocumentPosInfoTypes.DcDeliveryComplaintUserRemarks).Select(i => i.Value).FirstOrDefault();
 		}
 
 		/// <summary>
