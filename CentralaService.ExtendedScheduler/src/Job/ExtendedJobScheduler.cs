@@ -15,8 +15,8 @@ namespace CentralaService.ExtendedScheduler.Job
             public IgnoreMisfireScheduler(string cronExpression) :
                 base(new CronExpression(cronExpression))
             {
-                // Misfires are ignored, so runs missed while the scheduler was down are not all
-                // replayed at once.
+                // Misfires are ignored: a missed firing is not skipped but run as soon as the
+                // scheduler can, so several missed runs are replayed in quick succession.
                 this.WithMisfireHandlingInstructionIgnoreMisfires();
             }
         }
@@ -58,7 +58,7 @@ namespace CentralaService.ExtendedScheduler.Job
         public static void ScheduleCronJob<TJob>(string cronExprConfigurationKey, ILifetimeScope scope)
             where TJob: IJob
         {
-            global::Midetia.Server.Scheduler.JobScheduler.ScheduleCronJob<TJob>(cronExprConfigurationKey, scope);
+            JobScheduler.ScheduleCronJob<TJob>(cronExprConfigurationKey, scope);
         }
 
         public static void Unschedule(TriggerKey key, ILifetimeScope scope)

@@ -1,13 +1,15 @@
+using System;
+
 using Quartz;
 
 namespace CentralaService.ExtendedScheduler.Job
 {
     public interface IJobDelayProvider
     {
-        System.DateTimeOffset GetDelayedExecutionTime();
+        DateTimeOffset GetDelayedExecutionTime();
     }
 
-    [DisallowConcurrentExecutionAttribute]
+    [DisallowConcurrentExecution]
     public class JobDelayer<TDelayedJob, TDelayProvider> : IJob
         where TDelayedJob : IJob
         where TDelayProvider : IJobDelayProvider

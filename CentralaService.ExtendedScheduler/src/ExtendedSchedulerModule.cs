@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 using Autofac;
 
 using CentralaService.ExtendedScheduler.Job;
@@ -6,7 +8,7 @@ using Midetia.Server.Plugins;
 
 namespace CentralaService.ExtendedScheduler
 {
-    internal class ExtendedSchedulerModule : Autofac.Module
+    internal class ExtendedSchedulerModule : Module
     {
         protected override void Load(ContainerBuilder builder)
         {
@@ -27,7 +29,7 @@ namespace CentralaService.ExtendedScheduler
 
     public class ExtendedSchedulerPlugin : IPlugin
     {
-        public System.Collections.Generic.IEnumerable<Autofac.Module> GetAutofacModules()
+        public IEnumerable<Module> GetAutofacModules()
         {
             yield return new ExtendedSchedulerModule();
         }
@@ -37,12 +39,12 @@ namespace CentralaService.ExtendedScheduler
             return true;
         }
 
-        public void Activate(Autofac.ILifetimeScope scope)
+        public void Activate(ILifetimeScope scope)
         {
 
         }
 
-        public void Deactivate(Autofac.ILifetimeScope scope)
+        public void Deactivate(ILifetimeScope scope)
         {
 
         }
