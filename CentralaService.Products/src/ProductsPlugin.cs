@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Autofac;
 using CentralaService.Database.Oracle;
-using CentralaService.Products;
+using CentralaService.Users;
 using Midetia.Server.Plugins;
 
 namespace CentralaService.Products
@@ -12,7 +12,7 @@ namespace CentralaService.Products
     /// </summary>
     [PluginDependency(typeof(OracleDatabasePlugin))]
     // The mappings reference User, whose mapping is in the Users plugin's assembly.
-    [PluginDependency(typeof(CentralaService.Users.UsersPlugin))]
+    [PluginDependency(typeof(UsersPlugin))]
     public class ProductsPlugin : IPlugin
     {
         public IEnumerable<Module> GetAutofacModules()

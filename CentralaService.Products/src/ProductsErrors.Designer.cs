@@ -1,11 +1,11 @@
 namespace CentralaService.Products {
     /// <summary>
-    ///   Klasa zasobu wymagająca klas wstrzykiwanych dla każdego wyszukiwania typu zasobu i tak dalej.
+    ///   Klasa zasobu wymagająca zdefiniowania typu do wyszukiwania zlokalizowanych ciągów itd.
     /// </summary>
-    // Wygenerowany przez klasę StronglyTypedResourceBuilder
-    // Klasa została wygenerowana automatycznie za pomocą narzędzia takiego jak ResGen lub Visual Studio.
-    // Aby dodać lub usunąć składową, edytuj plik RESX i wyrejestruj za pomocą narzędzia ResGen ponownie
-    // projekt.
+    // Ta klasa została automatycznie wygenerowana za pomocą klasy StronglyTypedResourceBuilder
+    // przez narzędzie, takie jak ResGen lub Visual Studio.
+    // Aby dodać lub usunąć składową, edytuj plik .ResX, a następnie ponownie uruchom narzędzie ResGen
+    // z opcją /str lub ponownie skompiluj projekt VS.
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
@@ -35,7 +35,7 @@ namespace CentralaService.Products {
         
         /// <summary>
         ///   Przesłania właściwość CurrentUICulture bieżącego wątku dla wszystkich
-        ///   przypadków przeszukiwania zasobów za pomocą tej klasy zasobu wymagającej klasy.
+        ///   przypadków przeszukiwania zasobów za pomocą tej klasy zasobów wymagającej zdefiniowania typu.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         internal static global::System.Globalization.CultureInfo Culture {
