@@ -56,8 +56,7 @@ namespace CentralaService.Products.Contract.Entities
         public virtual string Info { get; set; }
         public virtual Brand Brand { get; set; }
         /// <summary>
-        /// Unlike most references here, ActivityStatus has no nullable marker, but a reference can
-        /// still be null.
+        /// As a reference, ActivityStatus has no nullable marker, but it can still be null.
         /// </summary>
         public virtual ProductActivityStatus ActivityStatus { get; set; }
         

@@ -8,7 +8,7 @@ namespace CentralaService.Products.Contract.Dao
     public interface IProductsDao
     {
         /// <summary>
-        /// Returns products paired with a modification time later than the given one.
+        /// Returns products paired with a modification time at or after the given one.
         /// </summary>
         IList<ProductWithModificationTime> GetProductsModifiedAfterDate(DateTime dateTime);
 
