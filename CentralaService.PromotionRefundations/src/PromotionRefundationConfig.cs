@@ -19,8 +19,9 @@ namespace CentralaService.PromotionRefundations
         public int DegreeOfParallelism => Key["Liczba wątków importera"].GetVal<int>();
 
         /// <summary>
-        /// All three settings are read from this node on every access, so a changed value is picked
-        /// up the next time a property is read.
+        /// All three settings are looked up under this node on every access. Values come through the
+        /// process-wide setup cache, so a value changed in the database after its first read is seen
+        /// only if it was saved through ISetup.
         /// </summary>
         private ISetupKey Key => _setup.GetRoot()["Parametry usługi"]["Perspectiv"]["Refundacja promocji"];
     }
