@@ -29,7 +29,8 @@ namespace CentralaService.Properties.Dao
         }
 
         /// <summary>
-        /// Inserts when the entity has no id yet, otherwise updates the existing row.
+        /// Inserts when no row has the entity's id yet, otherwise updates that row; the id is not
+        /// generated, so the caller must set it.
         /// </summary>
         public void SaveOrUpdate(Property marketProperty)
         {
