@@ -22,7 +22,7 @@ namespace CentralaService.Upgrades
             var tableDef = _upgradeTools.CreateTableDefinition(CsPropertyTable.ToUpperInvariant(), "CentralaService - Właściwości");
             // The key column holds up to 38 characters.
             tableDef.AddColumn("guid", DbType.String, "Klucz główny", new { length = 38 });
-            tableDef.SetPrimaryKey(new[] { "guid" });
+            tableDef.SetPrimaryKey("guid");
             tableDef.AddColumn("value", DbType.String, "Wartość");
             tableDef.AddColumn("description", DbType.String, "Opis", new { nullable = false });
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autofac;
+using CoreService.Database;
 using Midetia.Server.Plugins;
 using Midetia.Server.Upgrader;
 using Midetia.Server.Upgrader.UpgradeValidation;
@@ -52,7 +53,7 @@ namespace CentralaService.Upgrades
         protected override void Load(ContainerBuilder builder)
         {
             // Upgrade state is read from the cs_upgrade_info and cs_db_object tables.
-            builder.RegisterModule(new UpgraderDatabaseModule<CoreService.Database.CoreDatabasePropertiesProvider>("cs_upgrade_info", "cs_db_object"));
+            builder.RegisterModule(new UpgraderDatabaseModule<CoreDatabasePropertiesProvider>("cs_upgrade_info", "cs_db_object"));
             // Only upgrade assemblies matching this file pattern take part in validation.
             builder.RegisterModule(new UpgradeValidationModule("CentralaService*.Upgrades.dll"));
         }
