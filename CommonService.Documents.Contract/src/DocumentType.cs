@@ -217,7 +217,7 @@ namespace CommonService.Documents.Contract
 
 
         /// <summary>
-        /// Subtype 4 of the receipt group. The name is kept as declared.
+        /// Subtype 4 of the receipt group.
         /// </summary>
         public static readonly DocumentType ReceiptInvoice_UnknownType_Todo = new DocumentType(4, 4);
 
@@ -1047,8 +1047,7 @@ namespace CommonService.Documents.Contract
         public static readonly DocumentType PaymentOrder = new DocumentType(32, 0);
 
         /// <summary>
-        /// Subtypes 1 to 3 of base type 32 are declared without blank lines between them but are
-        /// otherwise ordinary members of the group.
+        /// Subtypes 1 to 3 under base type 32.
         /// </summary>
         public static readonly DocumentType PaymentOrder_CustomerCollection = new DocumentType(32, 1);
         public static readonly DocumentType PaymentOrder_HomeDelivery = new DocumentType(32, 2);
