@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Autofac;
 using CommonService.PromotionRefundations.Contract;
+using CommonService.PromotionRefundations.Contract.Rest;
 using CommonService.PromotionRefundations.Rest;
 using CoreService.Utils.Contract.RestClient;
 using Midetia.Server.Plugins;
@@ -16,7 +17,7 @@ namespace CommonService.PromotionRefundations
 		protected override void Load(ContainerBuilder builder)
 		{
 			builder.RegisterType<RefundationRestClient>()
-				.As<Contract.Rest.IRefundationRestClient>();
+				.As<IRefundationRestClient>();
 		}
 	}
 
