@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CoreService.Bootstrap.Contract.Plugins;
 using CoreService.Utils.Contract;
@@ -28,7 +29,7 @@ namespace CoreService.Bootstrap.Contract
             Environment.Exit(0);
         }
 
-        private static void LogPluginsWithRequiredDependencies(System.Collections.Generic.IEnumerable<Type> plugins, PluginFinder finder)
+        private static void LogPluginsWithRequiredDependencies(IEnumerable<Type> plugins, PluginFinder finder)
         {
             foreach (var plugin in plugins)
             {

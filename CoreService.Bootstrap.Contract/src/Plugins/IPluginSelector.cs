@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Midetia.Server.Plugins;
 using Midetia.Server.Plugins.Configuration;
 using Midetia.Server.Plugins.Discovery;
@@ -104,11 +105,11 @@ namespace CoreService.Bootstrap.Contract.Plugins
             return _allPlugins.Where(t => t.ConcreteImplements<IUpgradePlugin>())
                               .Where(p =>
                               {
-                                  // An upgrade plugin belongs to a source plugin when removing
-                                  // "upgrades", with an optional preceding dot, from its full name
-                                  // gives that source's full name, ignoring case. For example,
+                                  // An upgrade plugin belongs to a source plugin when removing every
+                                  // "upgrades" (in any case), with an optional preceding dot, from its
+                                  // full name gives exactly that source's full name. For example,
                                   // "A.Upgrades.FooPlugin" becomes "A.FooPlugin".
-                                  var s = System.Text.RegularExpressions.Regex.Replace(p.FullName, @"\.?upgrades", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                  var s = Regex.Replace(p.FullName, @"\.?upgrades", "", RegexOptions.IgnoreCase);
                                   return sourceNames.Contains(s);
                               })
                               .ToList();
