@@ -3,9 +3,11 @@ using Autofac;
 using Autofac.Builder;
 using Autofac.Core;
 using Autofac.Extras.DynamicProxy2;
+using FluentNHibernate.Conventions;
 using Midetia.Server.Database.Config;
 using Midetia.Server.Database.GenericDatabase;
 using Midetia.Server.Database.Mappings;
+using Midetia.Server.Database.Oracle;
 using Midetia.Server.Database.Oracle.Config;
 using Midetia.Server.Database.Transactions;
 using Spring.Data.NHibernate.Generic;
@@ -42,15 +44,15 @@ namespace CoreService.Database
         /// </summary>
         public static void RegisterDatabase<TConnectionStringProvider>(this ContainerBuilder builder, IEnumerable<IMappingsProvider> mappingProviders) where TConnectionStringProvider : IConnectionStringProvider
         {
-            var defaultFluentConventions = null as IEnumerable<FluentNHibernate.Conventions.IConvention>;
+            var defaultFluentConventions = null as IEnumerable<IConvention>;
             // The Oracle configuration is wrapped so that building the session factory does not
             // query the database for keywords.
-            GenericDatabaseRegistration.RegisterTargetDatabase<HbmDisablingConfigurationProviderWrapper<OracleConfigurationProvider>, Midetia.Server.Database.Oracle.OracleMetadata, TConnectionStringProvider>(builder, mappingProviders, defaultFluentConventions);
+            GenericDatabaseRegistration.RegisterTargetDatabase<HbmDisablingConfigurationProviderWrapper<OracleConfigurationProvider>, OracleMetadata, TConnectionStringProvider>(builder, mappingProviders, defaultFluentConventions);
         }
 
         /// <summary>
-        /// Uses the core database's transaction manager; call the two-parameter overload to bind a
-        /// service to another database.
+        /// Uses the core database's transaction manager; call the overload with two type parameters to
+        /// bind a service to another database.
         /// </summary>
         public static IRegistrationBuilder<TServiceImplementation, ConcreteReflectionActivatorData, SingleRegistrationStyle> EnableTransactionalService<TServiceImplementation>(this IRegistrationBuilder<TServiceImplementation, ConcreteReflectionActivatorData, SingleRegistrationStyle> registrationBuilder)
             where TServiceImplementation : ITransactionalService

@@ -2,6 +2,7 @@ using Autofac;
 using CoreService.Database.Contract.DbMonitor;
 using CoreService.Utils.Contract;
 using Devart.Data.Oracle;
+using log4net;
 
 namespace CoreService.Database.DbMonitor
 {
@@ -11,7 +12,7 @@ namespace CoreService.Database.DbMonitor
     /// </summary>
     public class DbMonitorActivator
     {
-        private static readonly log4net.ILog Logger = CoreLogManager.GetLogger(typeof(DbMonitorActivator));
+        private static readonly ILog Logger = CoreLogManager.GetLogger(typeof(DbMonitorActivator));
         private readonly OracleMonitor _oracleMonitor;
 
         /// <summary>

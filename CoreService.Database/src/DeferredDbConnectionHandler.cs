@@ -4,7 +4,6 @@ using System.Linq;
 using CoreService.Database.Contract;
 using CoreService.Utils.Contract;
 using log4net;
-using NHibernate;
 using Spring.Data;
 using Spring.Data.NHibernate.Generic;
 using Spring.Data.NHibernate.Generic.Support;
@@ -27,8 +26,8 @@ namespace CoreService.Database
         }
 
         /// <summary>
-        /// Retries with no delay and no limit; only a critical Oracle error code ends the loop with
-        /// an exception.
+        /// Retries after an UncategorizedAdoException with no delay and no limit; among those, only a
+        /// critical Oracle error code ends the loop with an exception.
         /// </summary>
         public void WaitForConnection()
         {
@@ -42,7 +41,7 @@ namespace CoreService.Database
                 {
                     // Any result from dual means the connection works; the comparison itself is
                     // never used.
-                    HibernateTemplate.Execute(session => decimal.ToInt32(((ISQLQuery) session.CreateSQLQuery("select 1 from dual")).UniqueResult<decimal>()) > 0);
+                    HibernateTemplate.Execute(session => decimal.ToInt32(session.CreateSQLQuery("select 1 from dual").UniqueResult<decimal>()) > 0);
                     Logger.DebugFormat("Database service is running");
                     break;
                 }

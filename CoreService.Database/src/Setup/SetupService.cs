@@ -5,6 +5,7 @@ using System.Globalization;
 using Ardalis.GuardClauses;
 using CoreService.Database.Contract.Setup;
 using CoreService.Utils.Contract;
+using log4net;
 
 namespace CoreService.Database.Setup
 {
@@ -14,7 +15,7 @@ namespace CoreService.Database.Setup
     /// </summary>
     public class SetupService : ISetupService
     {
-        private static readonly log4net.ILog Logger = CoreLogManager.GetLogger(typeof(SetupService));
+        private static readonly ILog Logger = CoreLogManager.GetLogger(typeof(SetupService));
 
         private readonly ISetupDao _setupDao;
         private readonly ISetupKeyValueProcessor _setupKeyValueProcessor;

@@ -18,8 +18,7 @@ namespace CoreService.Database
 
         public Configuration GetConfiguration()
         {
-            var wrappedProvider = _wrappedProvider;
-            return PreventOpeningDbConnectionOnCreatingSessionFactory(wrappedProvider.GetConfiguration());
+            return PreventOpeningDbConnectionOnCreatingSessionFactory(_wrappedProvider.GetConfiguration());
         }
 
         /// <summary>

@@ -10,9 +10,9 @@ namespace CoreService.Database
     {
         protected override void Load(ContainerBuilder builder)
         {
+            DbMonitorActivator.RegisterTo(builder);
             // The open generic registration lets the container build the wrapper for any wrapped
             // provider type named by the database registration.
-            DbMonitorActivator.RegisterTo(builder);
             builder.RegisterGeneric(typeof(HbmDisablingConfigurationProviderWrapper<>)).AsSelf();
             builder.RegisterDao<DeferredDbConnectionHandler>().As<IDeferredDbConnectionHandler>();
             builder.RegisterType<DatabaseConnectionParametersProvider>();
