@@ -3,12 +3,12 @@ namespace CoreService.Database.Contract.Setup
     using System.Collections.Generic;
 
     /// <summary>
-    /// A node in the configuration tree. A node may have a value, children, or both. GetKey returns
-    /// null when any link of the chain is missing, so chaining indexers past a missing key fails on
-    /// the null result. HasKey checks the chain without that risk. GetVal throws when the key holds
+    /// A node in the configuration tree. A node may have a value, children, or both. GetKey and the
+    /// indexer never return null and look nothing up, so a chain past a missing key still gives a
+    /// key; Exists checks it, and HasKey checks a chain. GetVal throws when the key holds
     /// no value, so call HasVal first when a value is optional. SetKey leaves an existing key
-    /// untouched and returns it. SetVal creates nothing for an absent or invalid value and returns
-    /// null then. Double values are written with '.' as the decimal point. GetPath is the form to
+    /// untouched and returns it. SetVal and Set return the key they are called on. Numbers are
+    /// written in pl-PL format, with ',' as the decimal point. GetPath is the form to
     /// use for recreating a key; GetPathString is only for messages, such as those in the setup
     /// exceptions.
     /// </summary>
@@ -28,7 +28,7 @@ namespace CoreService.Database.Contract.Setup
         /// <para>Eg. <c>GetKey("a", "b", "c")</c>: returns immediate child key with TYPE = "KEY" and NAME = "a", then one sub-key with TYPE = "KEY" and NAME = "b", then one sub-key with TYPE = "KEY" and NAME = "c"</para>
         /// </summary>
         /// <param name="subKeyChain">List of consecutive keys, which - when chained - are directing to required sub-key. May not be null nor empty.</param>
-        /// <returns><see cref="ISetupKey"/>, if all passed key-names exist sequentially; otherwise - null.</returns>
+        /// <returns>The <see cref="ISetupKey"/> at the end of the chain, whether or not it exists; never null.</returns>
         /// <exception cref="System.ArgumentException">Whenever subKeyChain is empty or null.</exception>
         ISetupKey GetKey(params string[] subKeyChain);
 
@@ -97,12 +97,12 @@ namespace CoreService.Database.Contract.Setup
         ISetupKey SetKey(params string[] subKeyChain);
 
         /// <summary>
-        /// <para>Attempts to set val for given setup key. Does not create empty sub-keys if no value provided, or if value does not pass the validation.</para>
-        /// <para>Note for double elements - this method assumes the sub-dot ('.') is decimal point, ommitting the ownParser.GroupSeparator!</para>
+        /// <para>Sets the value of this key, creating the key if it is missing (its parent must exist). A null value is stored as empty text; a value type other than bool, number or string throws before anything is written.</para>
+        /// <para>Note for numbers - the value is written in pl-PL format, with ',' as the decimal point.</para>
         /// </summary>
         /// <typeparam name="T">Type of the key value.</typeparam>
         /// <param name="subKeyValue">Value of the sub key.</param>
-        /// <returns>Sub-key with the specified name and value. Or null, if any of parameters isn't present.</returns>
+        /// <returns>This key; never null.</returns>
         ISetupKey SetVal<T>(T subKeyValue);
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace CoreService.Database.Contract.Setup
         /// <typeparam name="T">Type of the key's value</typeparam>
         /// <param name="subKeyName">Name of the sub key to change</param>
         /// <param name="subKeyValue">Value of the sub key to set</param>
-        /// <returns>Sub-key with the specified name and value. Or null, if any of parameters isn't present.</returns>
+        /// <returns>This key (not the sub-key); never null.</returns>
         ISetupKey Set<T>(string subKeyName, T subKeyValue);
     }
 }

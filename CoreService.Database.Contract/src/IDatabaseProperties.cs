@@ -6,7 +6,7 @@ namespace CoreService.Database.Contract
     public interface IDatabaseProperties
     {
         /// <summary>
-        /// <para>File name without extension.</para>
+        /// <para>File name, extension included.</para>
         /// <para>File contains various environment-based Oracle connection properties.</para>
         /// </summary>
         string GetDatabasePropertiesFileName();

@@ -1,7 +1,7 @@
 namespace CoreService.Database.Contract.Setup
 {
     /// <summary>
-    /// Allows for adding service-specific configuration to the configuration part of the database schema (TBL_SETUP).
+    /// Allows for adding service-specific configuration to the configuration part of the database schema (table NewSetup).
     /// </summary>
     public interface IAdditionalDatabaseSetup
     {

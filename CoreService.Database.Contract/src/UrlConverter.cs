@@ -30,7 +30,7 @@ namespace CoreService.Database.Contract
 
             // The whole string must match, and user, host and name may not contain '@', ':', '/',
             // '=' or ';'. A null url throws from Regex.Match.
-            System.Text.RegularExpressions.Match matchResult = connectionUrlValidationRegex.Match(url);
+            Match matchResult = connectionUrlValidationRegex.Match(url);
 
             if (!matchResult.Success)
             {
@@ -137,7 +137,7 @@ namespace CoreService.Database.Contract
             return $"Service Name={serviceName}";
         }
 
-        private static string GetGroupValueOrNull(System.Text.RegularExpressions.Match match, string groupName)
+        private static string GetGroupValueOrNull(Match match, string groupName)
         {
             if (!match.Groups[groupName].Success)
             {
@@ -147,7 +147,7 @@ namespace CoreService.Database.Contract
             return match.Groups[groupName].Value;
         }
 
-        private static uint GetPortValueOrDefault(System.Text.RegularExpressions.Match match)
+        private static uint GetPortValueOrDefault(Match match)
         {
             if (!match.Groups["port"].Success)
             {
