@@ -1,4 +1,3 @@
-using System.Runtime.Caching;
 using Autofac;
 using CoreService.Utils.Config;
 using CoreService.Utils.Contract;

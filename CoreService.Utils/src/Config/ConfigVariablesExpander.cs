@@ -25,23 +25,23 @@ namespace CoreService.Utils.Config
         public virtual string Expand(string configLine)
         {
             if (configLine == null) return null;
-            bool anyMatch;
+            bool noneMatched;
             do
             {
                 // This flag means "no expander matched in this pass". The loop exits only when it
                 // stays true.
-                anyMatch = true;
+                noneMatched = true;
 
                 foreach (var typeExpander in _typeExpanders)
                 {
                     if (typeExpander.CheckForAnyMatch(configLine))
                     {
                         typeExpander.Expand(ref configLine);
-                        anyMatch = false;
+                        noneMatched = false;
                     }
                 }
 
-            } while (anyMatch == false);
+            } while (noneMatched == false);
 
             return configLine;
         }

@@ -1,3 +1,4 @@
+using System;
 using CoreService.Utils.Contract.Config;
 
 namespace CoreService.Utils.Config
@@ -8,12 +9,12 @@ namespace CoreService.Utils.Config
         {
             // A line counts as matching only if expansion changes it. Unknown %NAME% tokens are
             // left as they are and so do not count.
-            return line != System.Environment.ExpandEnvironmentVariables(line);
+            return line != Environment.ExpandEnvironmentVariables(line);
         }
 
         public void Expand(ref string line)
         {
-            line = System.Environment.ExpandEnvironmentVariables(line);
+            line = Environment.ExpandEnvironmentVariables(line);
         }
     }
 }

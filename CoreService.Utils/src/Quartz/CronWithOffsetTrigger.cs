@@ -107,7 +107,7 @@ namespace CoreService.Utils.Quartz
             // Example: with cron 02:00 and an offset of 15 min, afterTime 02:10 gives base after
             // 01:55, which is 02:00, plus 15 min, which is 02:15. Milliseconds are dropped from
             // the subtracted offset only, so 90.5 s subtracts 90 s but adds back 90.5 s.
-            var result = base.GetTimeAfter(afterTime - RoundOffMillisecond(Offset)) + Offset;
+            var result = GetTimeAfter(afterTime - RoundOffMillisecond(Offset)) + Offset;
             // The result must lie at least one second after afterTime. Otherwise the calculation
             // throws rather than returning a past or immediate time.
             if (result != null && result < afterTime + TimeSpan.FromSeconds(1))
