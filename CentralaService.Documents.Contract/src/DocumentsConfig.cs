@@ -21,7 +21,7 @@ namespace CentralaService.Documents.Contract.Config
         }
 
         /// <summary>
-        /// The SOAP service description.
+        /// Settings of the DocumentsService plugin.
         /// </summary>
         public DocumentsServiceConfig DocumentsService { get; set; }
 
@@ -66,7 +66,7 @@ namespace CentralaService.Documents.Contract.Config
         public bool Enabled { get; set; }
 
         /// <summary>
-        /// The url templates.
+        /// The base url of the service; the client adds the request path.
         /// </summary>
         [XmlAttribute]
         public string Url { get; set; }
