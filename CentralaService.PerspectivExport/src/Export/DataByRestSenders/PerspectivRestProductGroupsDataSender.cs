@@ -25,7 +25,7 @@ namespace CentralaService.PerspectivExport.Export.DataByRestSenders
 
         protected override RestRequest GetRequest(Product data)
         {
-            var request = new RestRequest(PerspectivRestServiceRelativeUrls.GroupModification, RestSharp.Method.POST);
+            var request = new RestRequest(PerspectivRestServiceRelativeUrls.GroupModification, Method.POST);
             request.AddUrlSegment("DomainGuid", Configuration.PerspectiveProductDomainGuid);
             request.AddUrlSegment("GroupIndex", data.HierarchyIndex);
             request.RequestFormat = DataFormat.Json;

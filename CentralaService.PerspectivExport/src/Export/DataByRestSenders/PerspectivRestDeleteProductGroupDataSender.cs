@@ -22,7 +22,7 @@ namespace CentralaService.PerspectivExport.Export.DataByRestSenders
         /// </summary>
         protected override RestRequest GetRequest(string hierarchyIndex)
         {
-            var request = new RestRequest(PerspectivRestServiceRelativeUrls.GroupModification, RestSharp.Method.DELETE);
+            var request = new RestRequest(PerspectivRestServiceRelativeUrls.GroupModification, Method.DELETE);
             request.AddUrlSegment("DomainGuid", configuration.PerspectiveProductDomainGuid);
             request.AddUrlSegment("GroupIndex", hierarchyIndex);
             request.RequestFormat = DataFormat.Json;

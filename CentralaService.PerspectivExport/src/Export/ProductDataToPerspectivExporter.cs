@@ -69,7 +69,7 @@ namespace CentralaService.PerspectivExport.Export
                 List<IGrouping<DateTime, RemovedGroup>> removedGroupsForProcessedDays;
 
                 Logger.InfoFormat("Product data export to perspectiv started");
-                // The run's end time is taken before the queries; it becomes the stored progress
+                // The run's start time is taken before the queries; it becomes the stored progress
                 // once all days of a kind are sent, so a change made while the run goes on is
                 // fetched again by the next run.
                 currentDate = BorlandDateTime.GetCurrentDateTime();
@@ -126,7 +126,7 @@ namespace CentralaService.PerspectivExport.Export
                     ExportDateHandler.UpdateProductGroupsExportTime(GetLastMomentOfDay(productGroupsForOneDay.Key));
                 }
 
-                // After the last day, progress jumps to the run's end time, so changes made later
+                // After the last day, progress jumps to the run's start time, so changes made later
                 // today but before this run are not fetched again.
                 if (groupsForProcessedDays.Any())
                 {
@@ -169,8 +169,9 @@ namespace CentralaService.PerspectivExport.Export
         }
 
         /// <summary>
-        /// When feature classes are cached, the product query filters on their ids; if none are
-        /// cached, all modified products are returned.
+        /// When feature classes are cached, products whose feature of one of those classes changed are
+        /// returned as well as the modified ones; if none are cached, only the modified products are
+        /// returned.
         /// </summary>
         private IList<ProductWithModificationTime> GetProductsModifiedAfterDate(DateTime dateTime)
         {

@@ -1,9 +1,3 @@
-using CentralaService.PerspectivExport.Contract.Configuration;
-using CentralaService.PerspectivExport.Contract.Dto;
-using log4net;
-using RestSharp;
-using CentralaService.Products.Contract.Entities;
-
 namespace CentralaService.PerspectivExport.Export.DataByRestSenders
 {
     /// <summary>

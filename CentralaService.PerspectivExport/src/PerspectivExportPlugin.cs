@@ -43,8 +43,8 @@ namespace CentralaService.PerspectivExport
         }
 
         /// <summary>
-        /// The cron expression is read from configuration once, at activation, so a changed
-        /// schedule applies only after the plugin is deactivated and activated again.
+        /// The cron expression comes from the configuration section, which is read once when the
+        /// container is built, so a changed schedule applies only after a restart.
         /// </summary>
         public void Activate(ILifetimeScope scope)
         {

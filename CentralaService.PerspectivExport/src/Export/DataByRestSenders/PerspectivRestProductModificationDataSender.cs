@@ -24,7 +24,7 @@ namespace CentralaService.PerspectivExport.Export.DataByRestSenders
 
         protected override RestRequest GetRequest(Product data)
         {
-            var request = new RestRequest(PerspectivRestServiceRelativeUrls.ProductModification, RestSharp.Method.PUT);
+            var request = new RestRequest(PerspectivRestServiceRelativeUrls.ProductModification, Method.PUT);
 
             request.AddUrlSegment("index", data.ProductIndex);
             // Conversion reads the database. It runs once per Send because the request is built
@@ -49,6 +49,6 @@ namespace CentralaService.PerspectivExport.Export.DataByRestSenders
             return Enumerable.Empty<string>();
         }
 
-        private static readonly ILog Logger = log4net.LogManager.GetLogger(typeof(PerspectivRestProductModificationDataSender));
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(PerspectivRestProductModificationDataSender));
     }
 }

@@ -24,7 +24,7 @@ namespace CentralaService.PerspectivExport.Export.DataByRestSenders
         /// </summary>
         protected override RestRequest GetRequest(Product data)
         {
-            var request = new RestRequest(PerspectivRestServiceRelativeUrls.AssociateProductToGroup, RestSharp.Method.POST);
+            var request = new RestRequest(PerspectivRestServiceRelativeUrls.AssociateProductToGroup, Method.POST);
             request.AddUrlSegment("DomainGuid", Configuration.PerspectiveProductDomainGuid);
             request.AddUrlSegment("GroupIndex", data.HierarchyIndex);
             request.AddUrlSegment("ProductIndex", data.ProductIndex);

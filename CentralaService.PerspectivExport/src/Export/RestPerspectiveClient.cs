@@ -13,7 +13,7 @@ namespace CentralaService.PerspectivExport.Export
 
         public RestPerspectiveClient(
             IPerspectivExportConfigurationSection configuration)
-            : base(string.Join("", new[] { "http://", configuration.PerspectiveServerAddress, ":", configuration.PerspectiveServerPort }))
+            : base(string.Join("", "http://", configuration.PerspectiveServerAddress, ":", configuration.PerspectiveServerPort))
         {
             Configuration = configuration;
         }

@@ -14,7 +14,7 @@ namespace CentralaService.PerspectivExport.Export.DataByRestSenders
     /// </summary>
     public abstract class PerspectivRestDataSender<T>
     {
-        private static readonly ILog Logger = log4net.LogManager.GetLogger(typeof(PerspectivRestDataSender<T>));
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(PerspectivRestDataSender<T>));
 
         readonly RestPerspectiveClient Client;
 
