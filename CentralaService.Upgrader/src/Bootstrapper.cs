@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Autofac;
-using Autofac.Builder;
 using CentralaService.Bootstrap;
 using CentralaService.Upgrades;
 using CoreService.Bootstrap.Contract;
 using CoreService.Bootstrap.Contract.Plugins;
 using CoreService.Database;
+using CoreService.Database.Setup;
 using CoreService.Utils;
 using CoreService.Utils.Config;
 using CoreService.Utils.Contract;
@@ -91,7 +91,7 @@ namespace CentralaService.Upgrader
             yield return new BootstrapModule();
             yield return new CoreServiceModule();
             yield return new CoreDatabaseModule();
-            yield return new CoreService.Database.Setup.SetupModule();
+            yield return new SetupModule();
             yield return new UpgraderExecutionModule();
             yield return new CentralaService.Database.Oracle.OracleDatabaseModule();
         }
@@ -111,7 +111,7 @@ namespace CentralaService.Upgrader
             // from the upgrade plugin list.
             loader.LoadPlugins(new IUpgradePlugin[] {}, new DirectoryInfo("."), builder, strategy);
 
-            return builder.Build(ContainerBuildOptions.None);
+            return builder.Build();
         }
 
         private void SubscribeToAppDomainAssemblyResolve(string referenceDirectory)
