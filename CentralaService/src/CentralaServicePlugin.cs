@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autofac;
 using Midetia.Server;
 using Midetia.Server.Plugins;
@@ -11,13 +12,13 @@ namespace CentralaService
     /// Exists only to pull these dependencies into activation; it registers no modules and does
     /// nothing on activate or deactivate.
     /// </summary>
-    [PluginDependencyAttribute(typeof(CorePlugin))]
-    [PluginDependencyAttribute(typeof(SchedulerPlugin))]   
-    [PluginDependencyAttribute(typeof(BootstrapPlugin))]
-    [PluginDependencyAttribute(typeof(CoreServicePlugin))]
+    [PluginDependency(typeof(CorePlugin))]
+    [PluginDependency(typeof(SchedulerPlugin))]   
+    [PluginDependency(typeof(BootstrapPlugin))]
+    [PluginDependency(typeof(CoreServicePlugin))]
     internal class CentralaServicePlugin : IPlugin
     {
-        public System.Collections.Generic.IEnumerable<Autofac.Module> GetAutofacModules()
+        public IEnumerable<Module> GetAutofacModules()
         {
             yield break;
         }
