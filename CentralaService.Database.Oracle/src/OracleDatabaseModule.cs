@@ -1,7 +1,6 @@
 using System.IO;
 using System.Reflection;
 using Autofac;
-using CentralaService.Database.Oracle;
 using CoreService.Database;
 using Midetia.Server.Database.Config;
 using Midetia.Server.Database.Mappings;
