@@ -64,8 +64,8 @@ namespace CentralaService.ExtendedConfiguration.Expanders
                     continue;
                 }
 
-                // Any "$(...)" that is not a homestore name stops startup rather than leaving the
-                // text unexpanded.
+                // Any "$(...)" that is not a homestore name throws rather than leaving the text
+                // unexpanded.
                 throw new
                     InvalidConfigurationException(
                         String.Format("Configuration variable {0} cannot be resolved as homestore property", varToFill));

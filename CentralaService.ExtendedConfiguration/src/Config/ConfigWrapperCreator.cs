@@ -141,16 +141,16 @@ namespace CentralaService.ExtendedConfiguration.Config
         private Dictionary<string, string> GetExpandedWrappedValues()
         {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
-            var fields =
+            var properties =
                 typeof (TConfig)
                     .GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic |
                                    BindingFlags.Static).ToList().Where(p => p.Name.StartsWith("_")).ToList();
             // A null "_" property value throws on ToString, and two names differing only past the
             // "_" cannot collide since the key keeps the rest.
-            foreach (var field in fields)
+            foreach (var property in properties)
             {
-                dictionary.Add(field.Name.Substring(1),
-                    VariablesExpander.Expand(field.GetValue(Cfg, null).ToString()));
+                dictionary.Add(property.Name.Substring(1),
+                    VariablesExpander.Expand(property.GetValue(Cfg, null).ToString()));
             }
             return dictionary;
         }
