@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
@@ -42,7 +43,7 @@ namespace CoreService.RestServices
             ServiceStack.Text.XmlSerializer.SerializeToStream(response, stream);
         }
 
-        private static object Deserialize(System.Type type, System.IO.Stream stream)
+        private static object Deserialize(Type type, Stream stream)
         {
             if (type.IsDefined(typeof(RestServicesUseXmlSerializerAttribute), true))
             {

@@ -39,7 +39,8 @@ namespace CoreService.RestServices
                 httpReq.UseBufferedStream = true;
             });
 
-            // Exceptions that no registered IServiceStackExceptionHandler catches end up here.
+            // Exceptions that no service runner turns into a response (routing, binding, filters,
+            // writing the response) end up here; the runner answers a service's own exceptions.
             ExceptionHandler = UnhandledExceptionHandler;
         }
 

@@ -9,8 +9,8 @@ namespace CoreService.RestServices
     {
         public static void Configure()
         {
-            // Dates are written as local wall-clock text with millisecond precision and no offset,
-            // e.g. 2020-01-02T03:04:05.678, so the DateTime kind is lost.
+            // Dates are written as their own wall-clock text, unconverted, with millisecond
+            // precision and no offset, e.g. 2020-01-02T03:04:05.678, so the DateTime kind is lost.
             JsConfig<DateTime>.SerializeFn = DateTimeInMillisecondFormat;
             // Null nullable values stay null instead of being formatted.
             JsConfig<DateTime?>.SerializeFn = d => d == null ? null : DateTimeInMillisecondFormat(d.Value);

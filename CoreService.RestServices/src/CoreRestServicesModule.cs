@@ -2,6 +2,7 @@ using System;
 using Autofac;
 using CoreService.Utils.Contract;
 using CoreService.Utils.Contract.Exceptions;
+using CoreService.Utils.Contract.RestClient;
 using Midetia.Server.Configuration;
 using Midetia.Server.ServiceStack.Host;
 using Midetia.Server.ServiceStack.Host.Config;
@@ -51,7 +52,7 @@ namespace CoreService.RestServices
 
             // Client exceptions reuse the HTTP handler, so T must derive from
             // HttpRuntimeException.
-            builder.RegisterType<HttpRuntimeExceptionHandler<CoreService.Utils.Contract.RestClient.RestClientException>>().As<IServiceStackExceptionHandler>();
+            builder.RegisterType<HttpRuntimeExceptionHandler<RestClientException>>().As<IServiceStackExceptionHandler>();
         }
     }
 }

@@ -8,7 +8,7 @@ using ServiceStack.ServiceHost;
 namespace CoreService.RestServices
 {
     /// <summary>
-    /// Maps an HttpRuntimeException, or a subtype picked by T, to an ErrorDto carrying the
+    /// Maps an HttpRuntimeException, or a subtype picked by T, to an ErrorDto sent with the
     /// exception's own status code and description.
     /// </summary>
     class HttpRuntimeExceptionHandler<T> : IServiceStackExceptionHandler where T:HttpRuntimeException
