@@ -138,8 +138,8 @@ namespace Midetia.Server.Plugins
         {
             // The caller does not get the list of plugins passed to registration, and no
             // validation strategy is passed on.
-            IEnumerable<TPlugin> removedPlugins;
-            return LoadPlugins(explicitPlugins, pluginsRootDirectory, containerBuilder, out removedPlugins, pluginLoaderStrategy, args);
+            IEnumerable<TPlugin> pluginsToRegister;
+            return LoadPlugins(explicitPlugins, pluginsRootDirectory, containerBuilder, out pluginsToRegister, pluginLoaderStrategy, args);
         }
 
         private static IList<TPlugin> GetPluginsToRegister<TPlugin>(IEnumerable<TPlugin> allPluginsTypes,

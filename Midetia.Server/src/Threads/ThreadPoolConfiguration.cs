@@ -7,23 +7,23 @@ namespace Midetia.Server.Threads
     {
         public static void SetWorkerThreadPoolLimits(int maxWorkerThreadsCount)
         {
-            int _, maximumCompletionPortThreads;
+            int _, completionPortThreads;
 
             // Keeps the existing completion-port maximum and changes only the worker limit.
-            ThreadPool.GetMaxThreads(out _, out maximumCompletionPortThreads);
+            ThreadPool.GetMaxThreads(out _, out completionPortThreads);
 
-            ThreadPool.SetMaxThreads(maxWorkerThreadsCount, maximumCompletionPortThreads);
+            ThreadPool.SetMaxThreads(maxWorkerThreadsCount, completionPortThreads);
 
 
             if (RuntimeInfo.IsMonoClr)
             {
                 // On Mono the minimum is raised to 1000 for limits of 1000 or more, else 100, so
                 // the pool starts that many threads without its injection delay.
-                ThreadPool.GetMinThreads(out _, out maximumCompletionPortThreads); 
+                ThreadPool.GetMinThreads(out _, out completionPortThreads); 
 
-                int minimumControllerThreads = maxWorkerThreadsCount >= 1000 ? 1000 : 100;
+                int minimumWorkerThreads = maxWorkerThreadsCount >= 1000 ? 1000 : 100;
 
-                ThreadPool.SetMinThreads(minimumControllerThreads, maximumCompletionPortThreads);
+                ThreadPool.SetMinThreads(minimumWorkerThreads, completionPortThreads);
             }
         }
     }

@@ -9,7 +9,7 @@ namespace Midetia.Server.Plugins.Validation
         /// <summary>
         /// Waliduje wszystkie znalezione pluginy
         /// </summary>
-        void Validate(IEnumerable<Type> pluginsDirectoryPath, ILog log);
+        void Validate(IEnumerable<Type> types, ILog log);
 
         /// <summary>
         /// Used by LogAvailablePlugins to report the types it finds without loading them.

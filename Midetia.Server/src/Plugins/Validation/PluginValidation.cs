@@ -15,8 +15,8 @@ namespace Midetia.Server.Plugins.Validation
         }
 
         /// <summary>
-        /// Logs all results and throws only when at least one configured plugin is missing; an
-        /// empty configuration always passes.
+        /// Logs each missing plugin and throws only when at least one configured plugin is missing;
+        /// an empty configuration always passes.
         /// </summary>
         public void Validate(IEnumerable<Type> types, ILog log)
         {

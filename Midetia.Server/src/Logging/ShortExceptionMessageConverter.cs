@@ -9,7 +9,7 @@ using log4net.Util;
 namespace Midetia.Server.Logging
 {
     /// <summary>
-    /// Renders an exception as one line, innermost first, for example "A -&gt; System.IOException:
+    /// Renders an exception as one line, innermost first, for example "A -&gt; System.IO.IOException:
     /// x &lt;- System.Exception: y".
     /// </summary>
     public sealed class ShortExceptionMessageConverter : PatternLayoutConverter

@@ -38,13 +38,13 @@ namespace Midetia.Server.Plugins
         }
 
         /// <summary>
-        /// Every IPlugin must also implement IBasePlugin, otherwise the cast throws and activation
-        /// stops.
+        /// An exception from the plugin's Activate is not caught, so it stops the activation of the
+        /// remaining plugins.
         /// </summary>
         private static void Activate(ILifetimeScope scope, IPlugin plugin)
         {
             Logger.InfoFormat("Activating module: {0}", plugin.GetType());
-            ((IBasePlugin)plugin).Activate(scope);
+            plugin.Activate(scope);
         }
     }
 }
