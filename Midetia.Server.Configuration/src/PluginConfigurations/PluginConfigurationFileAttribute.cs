@@ -5,7 +5,7 @@ namespace Midetia.Server.Configuration.PluginConfigurations
     /// <summary>
     /// Only one per plugin class; PluginConfigurationPathProvider reads the first one found.
     /// </summary>
-    [global::System.AttributeUsage(System.AttributeTargets.Class, AllowMultiple = false)]
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
     public class PluginConfigurationFileAttribute : Attribute
     {
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autofac;
 using Midetia.Server.CommandLine;
@@ -29,10 +30,9 @@ namespace Midetia.Server.Configuration.CommandLine
                                    PluginCommandLineOptionMetadatas = GetCommandLineOptionMetadatas(plugins),
                                    ValidationActions = new List<Action<List<string>>>(),
                                };
-                // Validation runs the checks queued during parsing.
-                var validationActions = metadata.ValidationActions;
                 var commandLineParameters = CreateCommandLineParameters(os, metadata, args);
-                ValidateOptions(validationActions);
+                // Validation runs the checks queued during parsing.
+                ValidateOptions(metadata.ValidationActions);
                 // Help is checked only after validation, so a run with errors exits with -1 before
                 // help is shown.
                 if (commandLineParameters.CommandExists("help"))
@@ -137,7 +137,7 @@ namespace Midetia.Server.Configuration.CommandLine
                 // A relative path is taken against the startup directory, not the current working
                 // directory. For example, "a.cfg" becomes the startup directory joined with
                 // "a.cfg".
-                var configFilePath = System.IO.Path.IsPathRooted(configFile) ? configFile : System.IO.Path.Combine(StartupDirectoryInfo.GetStartupDirectory(), configFile);
+                var configFilePath = Path.IsPathRooted(configFile) ? configFile : Path.Combine(StartupDirectoryInfo.GetStartupDirectory(), configFile);
                 var parametersFromFile = CommandLineConfigParametersHelper.GetConfigParametersFromFile(configFilePath);
                 CommandLineConfigParametersHelper.MergeConfigParametersFromFileIntoParametersFromCommandLine(parametersFromFile, configParameters);
 				// Only keys in the file are checked against the registered keys; unknown keys

@@ -38,9 +38,9 @@ namespace Midetia.Server.Configuration.PluginConfigurations
         /// <summary>
         /// Tries to get value associated with a given key
         /// </summary>
-        /// <typeparam name="T">Type of requested value</typeparam>
+        /// <typeparam name="T">Type of each item</typeparam>
         /// <param name="key">Key to look for</param>
-        /// <param name="value">Value in given key or default for type if not found (or failed to convert)</param>
+        /// <param name="value">Values in given key, or an empty list if not found</param>
         /// <returns>True if value was successfully retrieved</returns>
         bool TryGetValueList<T>(string key, out IList<T> value);
 
