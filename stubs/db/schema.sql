@@ -207,8 +207,8 @@ create table if not exists newsetup (
 );
 create index if not exists newsetup_parent_idx on newsetup (lparentref, snazwa);
 
--- The Perspectiv export (026) updates these and never creates them: last export times as day numbers,
--- 0 = nothing exported yet.
+-- The Perspectiv export (CentralaService.PerspectivExport) updates these and never creates them: last export
+-- times as day numbers, 0 = nothing exported yet.
 insert into properties (lpropertyid, sid, svalue, sdescription) values
   (1, '{A2678BF6-04A3-4A94-9DBF-C8C3651C155E}', '0', 'Perspectiv: last export of products'),
   (2, '{0E6C9912-0FD8-455E-A9F8-BC3393D657E3}', '0', 'Perspectiv: last export of product groups'),

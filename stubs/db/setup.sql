@@ -1,6 +1,7 @@
 -- Setup keys (NewSetup) the service reads, in their plainest working form:
 -- "Parametry usługi/Perspectiv/Refundacja promocji/{Url, Cron, Liczba wątków importera}" for the
--- promotion-refund import (010). Url points at the refund stand-in (stubs/Peers): psql variable refunds_url.
+-- promotion-refund import (CentralaService.PromotionRefundations). Url points at the refund stand-in
+-- (stubs/Peers): psql variable refunds_url.
 -- nTyp: 2 numeric, 3 string. Loaded by create.sh (REFUNDS_URL sets the Url); does nothing when the keys exist.
 
 select set_config('centrala.refunds_url', :'refunds_url', false) \g /dev/null

@@ -315,7 +315,7 @@ namespace Spring.Data.NHibernate.Generic
 
     public delegate IList<T> FindHibernateDelegate<T>(ISession session);
 
-    /// <summary>Named by 037's registrations only.</summary>
+    /// <summary>Named by Midetia.Server.Database's registrations only.</summary>
     public interface IHibernateOperations
     {
     }

@@ -1,5 +1,7 @@
 using NHibernate;
+using Spring.Data.Common;
 using Spring.Data.NHibernate.Generic;
+using Spring.Transaction.Support;
 
 namespace Midetia.Server.Database.GenericDatabase
 {
@@ -9,14 +11,14 @@ namespace Midetia.Server.Database.GenericDatabase
     /// </summary>
     public class GenericDatabaseTemplatesProvider<TTargetDatabase> : DatabaseTemplatesProvider
     {
-        public GenericDatabaseTemplatesProvider(Spring.Data.NHibernate.HibernateTransactionManager hibernateTransactionManager, HibernateTemplate hibernateTemplate, Spring.Transaction.Support.TransactionTemplate transactionTemplate) 
+        public GenericDatabaseTemplatesProvider(Spring.Data.NHibernate.HibernateTransactionManager hibernateTransactionManager, HibernateTemplate hibernateTemplate, TransactionTemplate transactionTemplate) 
             : base(hibernateTransactionManager, hibernateTemplate, transactionTemplate)
         {
         }
     }
-    public class GenericDbProvider<TTargetDatabase> : Spring.Data.Common.DbProvider
+    public class GenericDbProvider<TTargetDatabase> : DbProvider
     {
-        public GenericDbProvider(Spring.Data.Common.IDbMetadata dbMetadata) : base(dbMetadata)
+        public GenericDbProvider(IDbMetadata dbMetadata) : base(dbMetadata)
         {
         }
     }

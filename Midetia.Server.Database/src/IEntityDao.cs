@@ -1,3 +1,5 @@
+using System;
+
 namespace Midetia.Server.Database
 {
     public interface IEntityDao
@@ -5,6 +7,6 @@ namespace Midetia.Server.Database
         /// <summary>
         /// Looks up an entity by its type and identifier and returns its description.
         /// </summary>
-        string GetDescription(System.Type entityType, ulong entityId);
+        string GetDescription(Type entityType, ulong entityId);
     }
 }

@@ -20,6 +20,8 @@ using NHibernate.Id;
 using NHibernate.Metadata;
 using NHibernate.Persister.Collection;
 using NHibernate.Persister.Entity;
+using NHibernate.Proxy;
+using NHibernate.Stat;
 using NHibernate.Transaction;
 using NHibernate.Type;
 using NHibernate.Context;
@@ -237,7 +239,7 @@ namespace Midetia.Server.Database
             return instance.GetCurrentSession();
         }
 
-        public NHibernate.Stat.IStatistics Statistics
+        public IStatistics Statistics
         {
             get { return instance.Statistics; }
         }
@@ -418,7 +420,7 @@ namespace Midetia.Server.Database
             get { return ((ISessionFactoryImplementor)instance).UpdateTimestampsCache; }
         }
 
-        public NHibernate.Stat.IStatisticsImplementor StatisticsImplementor
+        public IStatisticsImplementor StatisticsImplementor
         {
             get { return ((ISessionFactoryImplementor)instance).StatisticsImplementor; }
         }
@@ -433,7 +435,7 @@ namespace Midetia.Server.Database
             get { return ((ISessionFactoryImplementor)instance).Settings; }
         }
 
-        public NHibernate.Proxy.IEntityNotFoundDelegate EntityNotFoundDelegate
+        public IEntityNotFoundDelegate EntityNotFoundDelegate
         {
             get { return ((ISessionFactoryImplementor)instance).EntityNotFoundDelegate; }
         }

@@ -3,6 +3,8 @@ using Autofac.Builder;
 using Autofac.Extras.DynamicProxy2;
 using Midetia.Server.Database.GenericDatabase;
 using Midetia.Server.Database.Transactions;
+using Spring.Data.NHibernate.Generic;
+using Spring.Transaction;
 using Spring.Transaction.Support;
 
 namespace Midetia.Server.Database.Registrations
@@ -15,7 +17,7 @@ namespace Midetia.Server.Database.Registrations
             // Constructor parameters typed as the plain template or command factory are filled
             // with the instances keyed by TTargetDatabase, so each database gets its own.
             return builder.RegisterType<TDao>()
-                .WithParameter((info, context) => info.ParameterType == typeof(Spring.Data.NHibernate.Generic.HibernateTemplate),
+                .WithParameter((info, context) => info.ParameterType == typeof(HibernateTemplate),
                                 (info, context) => context.Resolve<GenericHibernateTemplate<TTargetDatabase>>())
                 .WithParameter((info, context) => info.ParameterType == typeof(INativeDbCommandFactory),
                                 (info, context) => context.Resolve<INativeDbCommandFactory<TTargetDatabase>>());
@@ -28,7 +30,7 @@ namespace Midetia.Server.Database.Registrations
             // Class interception wraps only virtual members. Non-virtual methods on the service
             // run without the transaction interceptor.
             return containerBuilder.RegisterType<TServiceImplementation>()
-                .WithParameter((info, context) => info.ParameterType == typeof(Spring.Transaction.IPlatformTransactionManager),
+                .WithParameter((info, context) => info.ParameterType == typeof(IPlatformTransactionManager),
                                (info, context) => context.Resolve<GenericTransactionManager<TTargetDatabase>>())
                 .EnableClassInterceptors()
                 .InterceptedBy(typeof(ITransactionInterceptor));
@@ -43,7 +45,7 @@ namespace Midetia.Server.Database.Registrations
             return containerBuilder.RegisterType<TServiceImplementation>()
                 .WithParameter((info, context) => info.ParameterType == typeof(INoProxyTransactionalServiceArgs),
                                (info, context) => context.Resolve<INoProxyTransactionalServiceArgs>(
-                                    new TypedParameter(typeof(Spring.Transaction.IPlatformTransactionManager),
+                                    new TypedParameter(typeof(IPlatformTransactionManager),
                                         context.Resolve<GenericTransactionManager<TTargetDatabase>>())));
         }
 
@@ -55,7 +57,7 @@ namespace Midetia.Server.Database.Registrations
             // Builds on the intercepted registration and also points IHibernateOperations
             // parameters at the template of the same database.
             return containerBuilder.RegisterTransactionalService<TTargetDatabase, TServiceImplementation>()
-                .WithParameter((info, context) => info.ParameterType == typeof(Spring.Data.NHibernate.Generic.IHibernateOperations),
+                .WithParameter((info, context) => info.ParameterType == typeof(IHibernateOperations),
                                 (info, context) => context.Resolve<GenericHibernateTemplate<TTargetDatabase>>());
         }
     }

@@ -91,11 +91,11 @@ namespace Midetia.Server.Database.UserTypes
         {
             if (value == null)
             {
-                ((IDataParameter)((System.Collections.IList)cmd.Parameters)[index]).Value = DBNull.Value;
+                ((IDataParameter)cmd.Parameters[index]).Value = DBNull.Value;
             }
             else
             {
-                ((IDataParameter)((System.Collections.IList)cmd.Parameters)[index]).Value = value.ToString().ToLower();
+                ((IDataParameter)cmd.Parameters[index]).Value = value.ToString().ToLower();
             }
         }
 

@@ -37,7 +37,7 @@ namespace Midetia.Server.Database
 
             // The id is boxed as object for session.Get, which returns null for a missing row
             // instead of throwing; that case is handled below.
-            var entity = (IDescriptable)HibernateTemplate.Execute(session => session.Get(entityType, (object)entityId));
+            var entity = (IDescriptable)HibernateTemplate.Execute(session => session.Get(entityType, entityId));
             if (entity == null)
                 throw new Exception(String.Format("Entity ('{0}') with id={1} does not exist", entityType, entityId));
             return entity.GetDescription();

@@ -1,11 +1,13 @@
+using NHibernate;
+
 namespace Midetia.Server.Database
 {
     /// <summary>
     /// NHibernate interceptor that is handed the session it is attached to.
     /// </summary>
-    public interface ISessionAwareInterceptor : NHibernate.IInterceptor
+    public interface ISessionAwareInterceptor : IInterceptor
     {
-        NHibernate.ISession Session
+        ISession Session
         {
             get;
             set;

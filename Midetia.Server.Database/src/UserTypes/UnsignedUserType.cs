@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics.CodeAnalysis;
@@ -92,11 +91,11 @@ namespace Midetia.Server.Database.UserTypes
         {
             if (value == null)
             {
-                ((IDataParameter)((IList)cmd.Parameters)[index]).Value = DBNull.Value;
+                ((IDataParameter)cmd.Parameters[index]).Value = DBNull.Value;
             }
             else
             {
-                ((IDataParameter)((IList)cmd.Parameters)[index]).Value = this.convertToDb(value);
+                ((IDataParameter)cmd.Parameters[index]).Value = this.convertToDb(value);
             }
         }
 

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using FluentNHibernate;
+using FluentNHibernate.Mapping;
+using FluentNHibernate.Mapping.Providers;
 
 namespace Midetia.Server.Database.Mappings
 {
@@ -44,7 +46,7 @@ namespace Midetia.Server.Database.Mappings
             // FluentNHibernate's own assembly is skipped. Dynamic assemblies are skipped because
             // GetExportedTypes is not supported on them.
             var assemblies = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(ass => ass != typeof(FluentNHibernate.IMappingProvider).Assembly)
+                .Where(ass => ass != typeof(IMappingProvider).Assembly)
                 .Where(ass => !ass.IsDynamic)
                 .Where(ass => IsMatchedAssembly(ass.FullName));
             return assemblies;
@@ -128,9 +130,9 @@ namespace Midetia.Server.Database.Mappings
             }
 
             return typeof(IMappingProvider).IsAssignableFrom(type) ||
-                   typeof(FluentNHibernate.Mapping.Providers.IIndeterminateSubclassMappingProvider).IsAssignableFrom(type) ||
-                   typeof(FluentNHibernate.Mapping.Providers.IExternalComponentMappingProvider).IsAssignableFrom(type) ||
-                   typeof(FluentNHibernate.Mapping.IFilterDefinition).IsAssignableFrom(type);
+                   typeof(IIndeterminateSubclassMappingProvider).IsAssignableFrom(type) ||
+                   typeof(IExternalComponentMappingProvider).IsAssignableFrom(type) ||
+                   typeof(IFilterDefinition).IsAssignableFrom(type);
         }
 
     }

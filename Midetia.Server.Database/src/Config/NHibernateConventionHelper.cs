@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Text;
 using FluentNHibernate.Conventions;
@@ -30,13 +31,13 @@ namespace Midetia.Server.Database.Config
             return name.UnderscorePascal(char.ToUpper);
         }
 
-        private static string UnderscorePascal(this string text, System.Func<char, char> changeCase)
+        private static string UnderscorePascal(this string text, Func<char, char> changeCase)
         {
             // Null or empty names throw ArgumentException rather than producing an empty table or
             // column name.
             if (string.IsNullOrEmpty(text))
             {
-                throw new System.ArgumentException("Expected value, but got empty string", "text");
+                throw new ArgumentException("Expected value, but got empty string", "text");
             }
 
             var sb = new StringBuilder();

@@ -1,5 +1,3 @@
-using NHibernate.Cfg;
-
 namespace Midetia.Server.Database.Config
 {
     public class DefaultConfigurationProvider : IConfigurationProvider

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using NHibernate;
 using NHibernate.SqlTypes;
 using NHibernate.UserTypes;
 
@@ -66,7 +67,7 @@ namespace Midetia.Server.Database.Mappings
 
         public object NullSafeGet(IDataReader rs, string[] names, object owner)
         {
-            var value = (string) NHibernate.NHibernateUtil.String.NullSafeGet(rs, names[0]);
+            var value = (string) NHibernateUtil.String.NullSafeGet(rs, names[0]);
             if (value == null)
             {
                 return null;
@@ -79,13 +80,13 @@ namespace Midetia.Server.Database.Mappings
         {
             if (value == null)
             {
-                NHibernate.NHibernateUtil.String.NullSafeSet(cmd, null, index);
+                NHibernateUtil.String.NullSafeSet(cmd, null, index);
                 return;
             }
             // Leading and trailing whitespace is stripped both before storing and after loading,
             // so values round-trip trimmed.
             value = ((string) value).Trim();
-            NHibernate.NHibernateUtil.String.NullSafeSet(cmd, value, index);
+            NHibernateUtil.String.NullSafeSet(cmd, value, index);
         }
 
         public object Replace(object original, object target, object owner)

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Castle.DynamicProxy;
 using log4net;
 using Spring.Transaction;
@@ -73,7 +74,7 @@ namespace Midetia.Server.Database.Transactions
                 // ones run inline.
                 if (transactionStatus.IsNewTransaction)
                 {
-                    var currentTransaction = System.Threading.Interlocked.Increment(ref transactionCounter);
+                    var currentTransaction = Interlocked.Increment(ref transactionCounter);
                     transactionSynchronizationStrategy.SynchronizeExecution(transactionDefinition, transactionStatus, invocation.Proceed, string.Format("{0}[{1}]", invocation.Method.Name, currentTransaction));
                 }
                 else

@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.Threading;
 using log4net;
 using NHibernate;
 using Spring.Transaction;
@@ -91,7 +93,7 @@ namespace Midetia.Server.Database.Transactions
             // callerFrame counts frames up from this method: 2 from the generic entry points, 3
             // through the Action wrapper. Adding or removing a wrapper between the public entry
             // point and here changes which method name gets logged.
-            string callerMethodName = new System.Diagnostics.StackFrame(callerFrame).GetMethod().Name;
+            string callerMethodName = new StackFrame(callerFrame).GetMethod().Name;
             TResult result;
             var defaultTransactionDefinition = PrepareTransactionDefinition(isReadOnly, propagation);
             ITransactionStatus ts = PlatformTransactionManager.GetTransaction(defaultTransactionDefinition);
@@ -108,7 +110,7 @@ namespace Midetia.Server.Database.Transactions
                 {
                     // For example, the third new transaction started from a method named Save is
                     // tagged "Save[3]".
-                    var counter = System.Threading.Interlocked.Increment(ref transactionCounter);
+                    var counter = Interlocked.Increment(ref transactionCounter);
                     string callerAttributes = string.Format("{0}[{1}]", callerMethodName, counter);
                     result = noProxyTransactionalServiceArgs.TransactionSynchronizationStrategy.SynchronizeExecution(defaultTransactionDefinition, ts, transactionDelegate, callerAttributes);
                 }

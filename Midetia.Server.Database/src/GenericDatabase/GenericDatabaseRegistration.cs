@@ -39,7 +39,8 @@ namespace Midetia.Server.Database.GenericDatabase
             where TConnectionStringProvider : IConnectionStringProvider
         {
             // The connection string provider is resolved by its concrete type, so the session
-            // factory and the DB provider both receive the instance that this registration owns.
+            // factory and the DB provider get this database's provider. The registration is per
+            // dependency, so each of them gets its own instance.
             builder.RegisterType<TConnectionStringProvider>().AsSelf();
 
             // The session factory is a singleton because building it is costly; the lambdas give
@@ -65,8 +66,8 @@ namespace Midetia.Server.Database.GenericDatabase
                 .OnActivating(activationArgs =>
                 {
                     var dbProvider = activationArgs.Instance;
-                    var connectionString = activationArgs.Context.Resolve<TConnectionStringProvider>();
-                    dbProvider.ConnectionString = connectionString.GetConnectionString();
+                    var connectionStringProvider = activationArgs.Context.Resolve<TConnectionStringProvider>();
+                    dbProvider.ConnectionString = connectionStringProvider.GetConnectionString();
                 })
                 .AsSelf()
                 .SingleInstance();

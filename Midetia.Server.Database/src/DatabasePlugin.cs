@@ -23,7 +23,7 @@ namespace Midetia.Server.Database
         {
         }
 
-        public IEnumerable<Autofac.Module> GetAutofacModules()
+        public IEnumerable<Module> GetAutofacModules()
         {
             yield return new DatabaseModule();
         }
