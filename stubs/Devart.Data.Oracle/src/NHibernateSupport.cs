@@ -1,6 +1,6 @@
 // Stand-in for Devart dotConnect for Oracle (Devart.Data.Oracle): the NHibernate connection and command types that
-// 038's DevartOracleDriver loads by name, and the NHibernate dialect for the PostgreSQL database standing in for
-// the Oracle server.
+// the DevartOracleDriver of Midetia.Server.Database.Oracle loads by name, and the NHibernate dialect for the
+// PostgreSQL database standing in for the Oracle server.
 using System.Data;
 using NHibernate.Dialect;
 

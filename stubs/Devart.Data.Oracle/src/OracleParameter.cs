@@ -78,7 +78,8 @@ namespace Devart.Data.Oracle
         internal static string TrimName(string name) => (name ?? "").TrimStart(':', '@', '?');
 
         /// <summary>The Npgsql parameter for this one: the PostgreSQL type of the DbType, the value converted to it
-        /// (unsigned ids, enums, ... that PostgreSQL has no type for); a Guid always goes as uuid (038 binds it as Raw).</summary>
+        /// (unsigned ids, enums, ... that PostgreSQL has no type for); a Guid always goes as uuid
+        /// (Midetia.Server.Database.Oracle binds it as Raw).</summary>
         internal NpgsqlParameter ToNpgsql()
         {
             var value = Value as string == "" ? DBNull.Value : Value ?? DBNull.Value; // Oracle stores '' as NULL

@@ -209,8 +209,9 @@ namespace Spring.Data.Support
 namespace Spring.Data.Generic
 {
     /// <summary>
-    /// Namespace anchor: 038's OracleDatabaseModule imports Spring.Data.Generic but calls nothing
-    /// in it (the ADO template lives there in Spring.NET). Nothing here is used.
+    /// Namespace anchor: the OracleDatabaseModule of Midetia.Server.Database.Oracle imports
+    /// Spring.Data.Generic but calls nothing in it (the ADO template lives there in Spring.NET).
+    /// Nothing here is used.
     /// </summary>
     internal static class NamespaceAnchor
     {

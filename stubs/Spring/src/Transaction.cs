@@ -209,8 +209,9 @@ namespace Spring.Transaction.Support
 namespace Spring.Transaction.Interceptor
 {
     /// <summary>
-    /// Namespace anchor: 038 imports Spring.Transaction.Interceptor but calls nothing in it (the
-    /// project has its own Castle-based interceptor in Midetia.Server.Database.Transactions).
+    /// Namespace anchor: Midetia.Server.Database.Oracle imports Spring.Transaction.Interceptor but
+    /// calls nothing in it (the project has its own Castle-based interceptor in
+    /// Midetia.Server.Database.Transactions).
     /// </summary>
     internal static class NamespaceAnchor
     {

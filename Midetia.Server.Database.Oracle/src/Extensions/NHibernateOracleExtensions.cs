@@ -1,7 +1,9 @@
 namespace Midetia.Server.Database.Oracle.Extensions
 {
+    using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Linq.Expressions;
     using NHibernate;
     using NHibernate.Criterion;
 
@@ -12,7 +14,7 @@ namespace Midetia.Server.Database.Oracle.Extensions
         /// </summary>
         public static IQueryOver<TEntity, TEntity> IsIn<TEntity, TValue>(
             this IQueryOver<TEntity, TEntity> query,
-            System.Linq.Expressions.Expression<System.Func<TEntity, object>> selector,
+            Expression<Func<TEntity, object>> selector,
             IEnumerable<TValue> valuesRange)
         {
             return query.Where(
@@ -20,7 +22,7 @@ namespace Midetia.Server.Database.Oracle.Extensions
         }
 
         private static AbstractCriterion CreateCombinedRangeRestriction<TEntity, TValue>(
-            System.Linq.Expressions.Expression<System.Func<TEntity, object>> selector,
+            Expression<Func<TEntity, object>> selector,
             IEnumerable<TValue> valuesRange)
         {
             // Splits the values by position into groups of at most 1000; 2500 values give groups
@@ -44,7 +46,7 @@ namespace Midetia.Server.Database.Oracle.Extensions
         }
 
         private static AbstractCriterion CreateRangeRestriction<TEntity, TValue>(
-            System.Linq.Expressions.Expression<System.Func<TEntity, object>> selector,
+            Expression<Func<TEntity, object>> selector,
             IEnumerable<TValue> valuesRange)
         {
             var values = valuesRange.ToArray();

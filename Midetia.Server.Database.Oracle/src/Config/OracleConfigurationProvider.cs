@@ -20,14 +20,14 @@ namespace Midetia.Server.Database.Oracle.Config
             // oracle.hibernate.cfg.xml, so deployments can change settings without rebuilding.
             if (File.Exists(cfgFilePath))
             {
-                return new NHibernate.Cfg.Configuration().Configure(cfgFilePath);
+                return new Configuration().Configure(cfgFilePath);
             }
 
             var resourceContent = ResourceFileLoader.GetStringContent("Midetia.Server.Database.Oracle.Config", "oracle.hibernate.cfg.xml");
             var stringReader = new StringReader(resourceContent);
             var xmlReader = XmlReader.Create(stringReader);
 
-            return new NHibernate.Cfg.Configuration().Configure(xmlReader);
+            return new Configuration().Configure(xmlReader);
         }
 
         private static string GetHibernateCfgFilePath()

@@ -33,7 +33,7 @@ namespace Midetia.Server.Database.Oracle
             SetOracleClientCompatibility();
 
             builder.RegisterType<OracleMetadata>()
-                .PropertiesAutowired(PropertyWiringOptions.None)
+                .PropertiesAutowired()
                 .WithParameter("productName", "Devart.Data.Oracle, Version=9.1.121.0, Culture=neutral, publicKeyToken=09af7300eec23701")
                 .WithParameter("assemblyName", "Devart.Data.Oracle, Version=9.1.121.0, Culture=neutral, PublicKeyToken=09af7300eec23701")
                 .WithParameter("connectionType", typeof(OracleConnection))

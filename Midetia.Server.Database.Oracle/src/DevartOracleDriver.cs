@@ -144,9 +144,9 @@ namespace Midetia.Server.Database.Oracle
     /// Makes trigger-based identity inserts use the Devart output-parameter delegate, whatever
     /// isGetGeneratedKeysEnabled says.
     /// </summary>
-    public class DevartTriggerIdentityGenerator : NHibernate.Id.TriggerIdentityGenerator
+    public class DevartTriggerIdentityGenerator : TriggerIdentityGenerator
     {
-        public override NHibernate.Id.Insert.IInsertGeneratedIdentifierDelegate GetInsertGeneratedIdentifierDelegate(NHibernate.Id.IPostInsertIdentityPersister persister, NHibernate.Engine.ISessionFactoryImplementor factory, bool isGetGeneratedKeysEnabled)
+        public override IInsertGeneratedIdentifierDelegate GetInsertGeneratedIdentifierDelegate(IPostInsertIdentityPersister persister, ISessionFactoryImplementor factory, bool isGetGeneratedKeysEnabled)
         {
             return new DevartOutputParamReturningDelegate(persister, factory);
         }

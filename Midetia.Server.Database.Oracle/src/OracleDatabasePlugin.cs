@@ -2,7 +2,6 @@ namespace Midetia.Server.Database.Oracle
 {
     using System.Collections.Generic;
     using Autofac;
-    using Midetia.Server.Database.Oracle;
     using NHibernate;
     using NHibernate.Cfg;
     using NHibernate.Event;
