@@ -9,6 +9,6 @@ namespace Midetia.Server.ServiceStack.Permissions
 
 		bool HasPermissionForOperation(string sessionId, IHttpRequest request, object requestDto);
 
-		void RegisterRestPath(System.Type serviceType, string fullPath);
+		void RegisterRestPath(Type serviceType, string fullPath);
 	}
 }

@@ -7,11 +7,11 @@ namespace Midetia.Server.ServiceStack.Permissions
 {
 	public class RestServicePermissions : IRestServicePermissions
 	{
-		private readonly System.Type serviceType;
+		private readonly Type serviceType;
 		private readonly Dictionary<string, Attribute> restOperationToPermissionAttributeMap;
 		private readonly IPermissionValidator permissionValidator;
 		private readonly List<string> restPaths = new List<string>();
-		public RestServicePermissions(System.Type serviceType, Dictionary<string, Attribute> restOperationToPermissionAttributeMap, IPermissionValidator permissionValidator)
+		public RestServicePermissions(Type serviceType, Dictionary<string, Attribute> restOperationToPermissionAttributeMap, IPermissionValidator permissionValidator)
 		{
 			this.serviceType = serviceType;	
 			this.restOperationToPermissionAttributeMap = restOperationToPermissionAttributeMap;
@@ -81,7 +81,7 @@ namespace Midetia.Server.ServiceStack.Permissions
 			restPaths.Add(trimmedPath);
 		}
 
-		public bool MatchesServiceType(System.Type type)
+		public bool MatchesServiceType(Type type)
 		{
 			return serviceType == type;
 		}

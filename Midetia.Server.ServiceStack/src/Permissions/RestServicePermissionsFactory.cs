@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Midetia.Server.AccessRights;
@@ -17,12 +18,12 @@ namespace Midetia.Server.ServiceStack.Permissions
 
 		public IRestServicePermissions Create(Type serviceType)
 		{
-			var restOperationToPermissionAttributeMap = new System.Collections.Generic.Dictionary<string, System.Attribute>();
+			var restOperationToPermissionAttributeMap = new Dictionary<string, Attribute>();
 			var restOperations = serviceType.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(mi => ServiceStackRestVerb.Contains(mi.Name)).ToArray();
 			foreach (var restOperation in restOperations)
 			{
-				var parameterType = restOperation.GetParameters().FirstOrDefault();
-				var restOperationId = RestPermissionTools.GenerateRestOperationId(restOperation.Name, parameterType.ParameterType);
+				var parameter = restOperation.GetParameters().FirstOrDefault();
+				var restOperationId = RestPermissionTools.GenerateRestOperationId(restOperation.Name, parameter.ParameterType);
 				var attribute = Attribute.GetCustomAttribute(restOperation, typeof(RequirePermissionAttribute))
 								??
 								Attribute.GetCustomAttribute(restOperation, typeof(AllowAnonymousAccessAttribute));

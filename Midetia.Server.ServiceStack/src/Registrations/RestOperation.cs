@@ -1,8 +1,10 @@
+using System;
+
 namespace Midetia.Server.ServiceStack.Registrations
 {
 	internal class RestOperation : IRestOperation
 	{
-		private RestOperation(System.Type serviceType, ServiceStackRestVerb verb, System.Type parameterType, string restPath)
+		private RestOperation(Type serviceType, ServiceStackRestVerb verb, Type parameterType, string restPath)
 		{
 			ServiceType = serviceType;
 			RestVerb = verb;
@@ -15,14 +17,14 @@ namespace Midetia.Server.ServiceStack.Registrations
 			return new RestOperation(typeof(TService), restMethod, typeof(TParam), restPath);
 		}
 
-		public System.Type ServiceType
+		public Type ServiceType
 		{
 			get; private set;
 		}
 
 		public ServiceStackRestVerb RestVerb { get; private set; }
 
-		public System.Type ParameterType { get; private set; }
+		public Type ParameterType { get; private set; }
 
 		public string RestPath { get; private set; }
 	}

@@ -4,7 +4,7 @@ namespace Midetia.Server.ServiceStack.Permissions
 {
 	public static class RestPermissionTools
 	{
-		public static string GenerateRestOperationId(string httpVerb, System.Type parameterType)
+		public static string GenerateRestOperationId(string httpVerb, Type parameterType)
 		{
 			return string.Format("{0}/{1}", httpVerb.ToUpper(), parameterType.FullName);
 		}

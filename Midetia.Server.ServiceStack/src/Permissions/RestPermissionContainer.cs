@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -45,14 +46,13 @@ namespace Midetia.Server.ServiceStack.Permissions
 			return restPathMatches.Any(r => r.HasPermissionForOperation(sessionId, restOperationId));
 		}
 
-		public void RegisterRestPath(System.Type serviceType, string path)
+		public void RegisterRestPath(Type serviceType, string path)
 		{
 			var permissions = servicePermissions.FirstOrDefault(r => r.MatchesServiceType(serviceType));
 			if (permissions == null)
 			{
-				var permissions2 = permissionsFactory.Create(serviceType);
-				servicePermissions.Add(permissions2);
-				permissions = permissions2;
+				permissions = permissionsFactory.Create(serviceType);
+				servicePermissions.Add(permissions);
 			}
 
 			permissions.RegisterRestPath(path);

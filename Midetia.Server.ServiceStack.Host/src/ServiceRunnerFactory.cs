@@ -57,7 +57,7 @@ namespace Midetia.Server.ServiceStack.Host
                 if (factory.permissionContainer.AllowsAnonymousAccess(httpRequest, request))
                     return;
 
-                System.Net.Cookie session;
+                Cookie session;
                 var sessionId = httpRequest.Cookies.TryGetValue(SessionCookieName, out session) ? session.Value : null;
                 if (!factory.permissionContainer.HasPermissionForOperation(sessionId, httpRequest, request))
                     throw new HttpError(HttpStatusCode.Forbidden, "403", "No permission for the operation");

@@ -4,7 +4,6 @@ using Funq;
 using log4net;
 using ServiceStack.Common.Web;
 using ServiceStack.Configuration;
-using ResolutionExtensions = Autofac.ResolutionExtensions;
 
 namespace Midetia.Server.ServiceStack
 {
@@ -36,9 +35,9 @@ namespace Midetia.Server.ServiceStack
 				throw;
 			}
 
-			var message2 = string.Format("ServiceStack REST service {0} has not been registered", typeof (T).FullName);
-			Logger.Error(message2);
-			throw new ResolutionException(message2);
+			var notRegisteredMessage = string.Format("ServiceStack REST service {0} has not been registered", typeof (T).FullName);
+			Logger.Error(notRegisteredMessage);
+			throw new ResolutionException(notRegisteredMessage);
 		}
 
 		public T TryResolve<T>()
