@@ -101,8 +101,7 @@ namespace Midetia.Server.Upgrader.UpgradeValidation
         {
             foreach (var upgradeInfo in componentUpgrades)
             {
-                var i = upgradeInfo;
-                var equalUpgrades = componentUpgrades.Count(ui => ui.UpgradeNumber == i.UpgradeNumber);
+                var equalUpgrades = componentUpgrades.Count(ui => ui.UpgradeNumber == upgradeInfo.UpgradeNumber);
 
                 if (equalUpgrades > 1)
                 {

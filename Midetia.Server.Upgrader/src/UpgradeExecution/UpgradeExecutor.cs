@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Midetia.Server.Upgrader.Contract;
@@ -40,8 +41,7 @@ namespace Midetia.Server.Upgrader.UpgradeExecution
                 return;
             }
 
-            var upgradeNumberThatRequiresPluginInstallationConfirmation = upgrade.UpgradeNumberThatRequiresPluginInstallationConfirmation;
-            if (upgradeNumberThatRequiresPluginInstallationConfirmation != null)
+            if (upgrade.UpgradeNumberThatRequiresPluginInstallationConfirmation != null)
             {
                 if (upgrade.UpgradeNumberThatRequiresPluginInstallationConfirmation == upgrade.UpgradeInfo.UpgradeNumber)
                 {
@@ -61,7 +61,7 @@ namespace Midetia.Server.Upgrader.UpgradeExecution
                         Logger.InfoFormat("Upgrade {0} installed in version {1}", upgrade.GetType().Name, upgrade.UpgradeInfo.Version);
                         return null;
                     }
-                    catch (System.Exception e)
+                    catch (Exception e)
                     {
                         Logger.ErrorFormat("There was an error during execution of upgrade {0}, module '{1}'. Error: '{2}'", upgrade.UpgradeInfo.UpgradeNumber, upgrade.UpgradeInfo.ComponentName, e.Message);
                         // Rethrown so the transaction rolls back and the run stops.

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using ICSharpCode.SharpZipLib.Zip;
 using log4net;
-using Tuple = System.Tuple;
 
 namespace Midetia.Server.Upgrader.DatabaseObjects
 {
@@ -93,8 +92,7 @@ namespace Midetia.Server.Upgrader.DatabaseObjects
                                     sourceCode = reader.ReadToEnd();
                                 }
 
-                                var uodbObject = Tuple.Create(name, version, sourceCode);
-                                databaseObjects.Add(uodbObject);
+                                databaseObjects.Add(Tuple.Create(name, version, sourceCode));
                             }
                         }
 

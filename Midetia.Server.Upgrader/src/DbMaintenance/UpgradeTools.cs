@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Midetia.Server.Upgrader.Contract;
@@ -142,10 +143,9 @@ namespace Midetia.Server.Upgrader.DbMaintenance
                 // The message builder is shared with the restore delegate, which appends its own
                 // failure details before throwing. Each thrown exception therefore carries the
                 // full history of the failure.
-                var upgradeException = ex;
                 var errorMessageBuilder = new StringBuilder();
                 errorMessageBuilder.AppendFormat("Error occured creating database object '{0}' in version '{1}'\n", name, version);
-                errorMessageBuilder.Append(upgradeException.Message).Append('\n');
+                errorMessageBuilder.Append(ex.Message).Append('\n');
 
                 // The restore runs in its own transaction because the surrounding one may already
                 // be doomed by the failed create. Note that this sets the propagation on the
@@ -163,14 +163,14 @@ namespace Midetia.Server.Upgrader.DbMaintenance
                     if (results.Count == 0)
                     {
                         errorMessageBuilder.Append("Could not create dbObject and previous version does not exists");
-                        throw new UpgradeException(errorMessageBuilder.ToString(), upgradeException);
+                        throw new UpgradeException(errorMessageBuilder.ToString(), ex);
                     }
 
                     // Picks the highest recorded version by numeric value, not by string order, so
                     // "10.0" ranks above "9.5". Parsing uses the en-US number format so a dot
                     // decimal separator works whatever the server culture is. A stored version
                     // that is not a plain decimal makes Parse throw here.
-                    DatabaseObject lastCreated = results.OrderByDescending(db => decimal.Parse(db.Version, System.Globalization.CultureInfo.GetCultureInfo("en-US").NumberFormat)).First();
+                    DatabaseObject lastCreated = results.OrderByDescending(db => decimal.Parse(db.Version, CultureInfo.GetCultureInfo("en-US").NumberFormat)).First();
                     try
                     {
                         objectContent = databaseObjectProvider.GetObjectContent(lastCreated.Name, lastCreated.Version);
@@ -190,7 +190,7 @@ namespace Midetia.Server.Upgrader.DbMaintenance
                 // Even after a successful restore, the original failure is still rethrown, so the
                 // caller always sees an exception when the requested version could not be
                 // installed.
-                throw new UpgradeException(errorMessageBuilder.ToString(), upgradeException);
+                throw new UpgradeException(errorMessageBuilder.ToString(), ex);
             }
         }
 
@@ -673,7 +673,7 @@ namespace Midetia.Server.Upgrader.DbMaintenance
             // before anything is changed.
             if (!compliantDefinitions.Any())
             {
-                throw new System.InvalidOperationException("Could not delete last column");
+                throw new InvalidOperationException("Could not delete last column");
             }
 
             this.RebuildTableSchema(tableName, compliantDefinitions, compliantDefinitions);
@@ -690,7 +690,7 @@ namespace Midetia.Server.Upgrader.DbMaintenance
             // check is case-sensitive, unlike SQLite names.
             if (!columnNames.Contains(columnName))
             {
-                throw new System.InvalidOperationException(string.Format("Could not find column {0}", columnName));
+                throw new InvalidOperationException(string.Format("Could not find column {0}", columnName));
             }
         }
 

@@ -13,7 +13,6 @@ using Midetia.Server.Upgrader.DbTables;
 using Midetia.Server.Upgrader.Sequences;
 using NHibernate;
 using NHibernate.Dialect;
-using NHibernate.Engine;
 using NHibernate.Id;
 using NHibernate.Mapping;
 using NHibernate.Util;
@@ -26,7 +25,7 @@ namespace Midetia.Server.Upgrader.DbMaintenance
 	{
 	    private const int ObjectNameLengthLimit = 30;
 	    private const string SqlQueryIsNullOrEmptyMessageString = "SQL query is null or empty";
-		private NHibernate.Dialect.Dialect dialect;
+		private Dialect dialect;
 	    private readonly DbType[] stringDbTypes = { DbType.String, DbType.StringFixedLength, DbType.AnsiString, DbType.AnsiStringFixedLength };
 	    private readonly DbTableFactory dbTableFactory;
         private readonly string indexTablespaceName;
@@ -129,11 +128,11 @@ namespace Midetia.Server.Upgrader.DbMaintenance
         {
             var uniqueKey = new UniqueKey
                                 {
-                                    Table = new NHibernate.Mapping.Table(Dialect.QuoteForTableName(tableName)),
+                                    Table = new Table(Dialect.QuoteForTableName(tableName)),
                                     Name = TableDefinitionColumnHelper.TrimConstraintName(columns.Aggregate(Dialect.UnQuote(tableName), (a, b) => a + "_" + b) + "_uq", ObjectNameLengthLimit)
                                 };
             uniqueKey.AddColumns(columns.Select(c => new Column(c)));
-            var str = new StringBuilder(uniqueKey.SqlCreateString(Dialect, (IMapping) null, "", ""));
+            var str = new StringBuilder(uniqueKey.SqlCreateString(Dialect, null, "", ""));
             SpecifyOracleIndexTablespace(str);
             ExecuteNonQuery(str.ToString());
         }
@@ -307,7 +306,7 @@ namespace Midetia.Server.Upgrader.DbMaintenance
                             var queryString = "select " + procedureName + " ( " +
                                               (parameters.Length > 0
                                                    ?
-                                               Enumerable.Select(Enumerable.Range(0, parameters.Length), x => ":p" + x).Aggregate((x, y) => x + " , " + y)
+                                               Enumerable.Range(0, parameters.Length).Select(x => ":p" + x).Aggregate((x, y) => x + " , " + y)
                                                    : "") +
                                               " )";
 
@@ -515,12 +514,12 @@ namespace Midetia.Server.Upgrader.DbMaintenance
         /// </summary>
         /// <param name="tableName"></param>
         /// <param name="index"></param>
-        public void AddIndex(string tableName, NHibernate.Mapping.Index index)
+        public void AddIndex(string tableName, Index index)
         {
             CreateIndex(tableName, index);
         }
 
-        private void CreateIndex(string tableName, NHibernate.Mapping.Index index)
+        private void CreateIndex(string tableName, Index index)
         {
             var str = new StringBuilder("create").Append(" index ").Append(CreateIndexName(index)).Append(" on ").Append(Dialect.QuoteForTableName(tableName)).Append(" (");
             bool appendComma = false;
@@ -534,7 +533,7 @@ namespace Midetia.Server.Upgrader.DbMaintenance
                 str.Append(column.GetQuotedName(Dialect));
             }
             str.Append(')');
-            // Support create index table space (《使用表空间》）scenario
+            // On Oracle with an index tablespace configured, the index is created in that tablespace.
             if (Dialect is Oracle8iDialect && !string.IsNullOrEmpty(indexTablespaceName))
             {
                 str.AppendFormat(" tablespace {0}", indexTablespaceName);

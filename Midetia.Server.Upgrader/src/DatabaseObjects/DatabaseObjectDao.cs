@@ -1,11 +1,13 @@
+using System;
 using System.Collections.Generic;
+using Spring.Data.NHibernate.Generic;
 using Spring.Data.NHibernate.Generic.Support;
 
 namespace Midetia.Server.Upgrader.DatabaseObjects
 {
     public class DatabaseObjectDao : HibernateDaoSupport, IDatabaseObjectDao
     {
-        public DatabaseObjectDao(Spring.Data.NHibernate.Generic.HibernateTemplate hibernateTemplate)
+        public DatabaseObjectDao(HibernateTemplate hibernateTemplate)
         {
             HibernateTemplate = hibernateTemplate;
         }
@@ -20,7 +22,7 @@ namespace Midetia.Server.Upgrader.DatabaseObjects
         public void Save(DatabaseObject databaseObject)
         {
             // The timestamp is set on every save, new or existing, and uses local server time.
-            databaseObject.ModificationDate = System.DateTime.Now;
+            databaseObject.ModificationDate = DateTime.Now;
             // SaveOrUpdate inserts a transient object and updates one that already has an
             // identifier.
             HibernateTemplate.SaveOrUpdate(databaseObject);

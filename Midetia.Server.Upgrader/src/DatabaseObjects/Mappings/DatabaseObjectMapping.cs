@@ -1,10 +1,12 @@
+using Midetia.Server.Database;
+
 namespace Midetia.Server.Upgrader.DatabaseObjects.Mappings
 {
     /// <summary>
     /// Maps a stored database object source (name, version, modification date) to a table whose
     /// name can be changed at runtime.
     /// </summary>
-    public sealed class DatabaseObjectMapping : Database.EntityMap<DatabaseObject>
+    public sealed class DatabaseObjectMapping : EntityMap<DatabaseObject>
     {
         public DatabaseObjectMapping()
         {
