@@ -279,7 +279,7 @@ namespace Midetia.Server.Upgrader.Contract
         /// <summary>
         /// Klasa <see cref="T:NHibernate.Dialect" /> używana do stworzenia lub zmodyfikowania bazy danych.
         /// </summary>
-        NHibernate.Dialect.Dialect Dialect
+        Dialect Dialect
         {
             get;
         }

@@ -22,7 +22,7 @@ namespace Midetia.Server.Upgrader.Contract
             // hierarchy are layered on top of these.
             UpgradeClassAttribute attribute = new UpgradeClassAttribute();
 
-            bool lookingThroughHierarchyUpgradeClassEnabledAttributePresentOrWasNotDisabled = false;
+            bool upgradeClassAttributeFound = false;
             // The walk goes from the most basic class down to the candidate, so a derived class's
             // named arguments overwrite its base class's arguments.
             var upgradeClassHierarchyFromMostBase = GetUpgradeClassHierarchyFromMostBase(upgradeClassCandidate);
@@ -38,7 +38,7 @@ namespace Midetia.Server.Upgrader.Contract
                     // different load of the same assembly still matches.
                     if (attributeData.Constructor.DeclaringType.FullName == typeof(UpgradeClassAttribute).FullName)
                     {
-                        lookingThroughHierarchyUpgradeClassEnabledAttributePresentOrWasNotDisabled = true;
+                        upgradeClassAttributeFound = true;
                         if (null != attributeData.NamedArguments)
                         {
                             foreach (CustomAttributeNamedArgument arg in attributeData.NamedArguments)
@@ -61,7 +61,7 @@ namespace Midetia.Server.Upgrader.Contract
                                 {
                                     attribute.Enabled = (bool)arg.TypedValue.Value;
                                 }
-                                else if (arg.MemberInfo.Name == "ComponentName" && arg.TypedValue.ArgumentType == typeof(System.String)) 
+                                else if (arg.MemberInfo.Name == "ComponentName" && arg.TypedValue.ArgumentType == typeof(string)) 
                                 {
                                     attribute.ComponentName = (string)arg.TypedValue.Value;
                                 }
@@ -77,7 +77,7 @@ namespace Midetia.Server.Upgrader.Contract
 
             // Both conditions must hold: at least one class in the hierarchy carries the
             // attribute, and the Enabled value left after all overrides is true.
-            if (lookingThroughHierarchyUpgradeClassEnabledAttributePresentOrWasNotDisabled && attribute.Enabled)
+            if (upgradeClassAttributeFound && attribute.Enabled)
             {
                 return FromUpgradeClassAttribute(attribute);
             }

@@ -246,7 +246,7 @@ namespace Midetia.Server.Upgrader.Contract
         /// broker_fundclassification_openfondsid_fk ->  broke_fundc_openf_fk
         /// </example>
         ///</remarks>
-        public static string TrimConstraintName(string constraintName, int length = 30)
+        public static string TrimConstraintName(string constraintName, int length = DefaultConstraintNameLength)
         {
             // A name that already fits is returned unchanged, quotes included. Quotes are removed
             // only from names that are too long.
@@ -255,7 +255,7 @@ namespace Midetia.Server.Upgrader.Contract
                 return constraintName;
             }
 
-            string[] words = constraintName.Replace("\"", string.Empty).Split(new char[] { '_' });
+            string[] words = constraintName.Replace("\"", string.Empty).Split('_');
             // Each part between underscores is cut to its first 5 characters, and the parts are
             // joined again. Example: broker_fundclassification_openfondsid_fk gives
             // broke_fundc_openf_fk, which is 20 characters. Two long names can shorten to the same
@@ -279,7 +279,7 @@ namespace Midetia.Server.Upgrader.Contract
         /// <param name="columnName">Nazwa kolumny.</param>
         /// <param name="length">Maksymalna długość ograniczenia.</param>
         /// <returns>Nazwa ograniczenia.</returns>
-        public static string NotNullConstraintName(string tableName, string columnName, int length = 30)
+        public static string NotNullConstraintName(string tableName, string columnName, int length = DefaultConstraintNameLength)
         {
             return TrimConstraintName(string.Format("{0}_{1}_nn", tableName, columnName), length);
         }
@@ -291,7 +291,7 @@ namespace Midetia.Server.Upgrader.Contract
         /// <param name="columnName">Nazwa kolumny.</param>
         /// <param name="length">Maksymalna długość ograniczenia.</param>
         /// <returns>Nazwa ograniczenia.</returns>
-        public static string CheckConstraintName(string tableName, string columnName, int length = 30)
+        public static string CheckConstraintName(string tableName, string columnName, int length = DefaultConstraintNameLength)
         {
             return TrimConstraintName(string.Format("{0}_{1}_chk", tableName, columnName), length);
         }
@@ -303,7 +303,7 @@ namespace Midetia.Server.Upgrader.Contract
         /// <param name="columnName">Nazwa kolumny.</param>
         /// <param name="length">Maksymalna długość ograniczenia.</param>
         /// <returns>Nazwa ograniczenia.</returns>
-        public static string UniqueConstraintName(string tableName, string columnName, int length = 30)
+        public static string UniqueConstraintName(string tableName, string columnName, int length = DefaultConstraintNameLength)
         {
             return TrimConstraintName(string.Format("{0}_{1}_uq", tableName, columnName), length);
         }
@@ -314,7 +314,7 @@ namespace Midetia.Server.Upgrader.Contract
         /// <param name="tableName">Nazwa tabeli.</param>
         /// <param name="length">Maksymalna długość ograniczenia.</param>
         /// <returns>Nazwa ograniczenia.</returns>
-        public static string PrimaryKeyConstraintName(string tableName, int length = 30)
+        public static string PrimaryKeyConstraintName(string tableName, int length = DefaultConstraintNameLength)
         {
             return TrimConstraintName(string.Format("{0}_pk", tableName), length);
         }
