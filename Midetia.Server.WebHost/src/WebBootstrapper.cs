@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Autofac;
+using log4net;
 using Midetia.Server.Bootstrapper;
 using ServiceStack.ServiceHost;
 
@@ -11,7 +12,7 @@ namespace Midetia.Server.Web.Host
 {
     public class WebBootstrapper
     {
-        private static readonly log4net.ILog Logger = log4net.LogManager.GetLogger(typeof(WebBootstrapper));
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(WebBootstrapper));
         private readonly PluginsAdministrator pluginsAdministrator;
 
         public WebBootstrapper()
