@@ -1,12 +1,12 @@
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using DecimalType = System.Decimal;
 
 using NHibernate;
 using SqlType = NHibernate.SqlTypes.SqlType;
 using UserType = NHibernate.UserTypes.IUserType;
-using Math = System.Math;
 
 namespace Midetia.Types
 {
@@ -108,7 +108,7 @@ namespace Midetia.Types
 		/// Scales to a whole count of ten-thousandths; the 0.0001 nudge guards against the double
 		/// floor landing one below, so 1.2345 stores as 12345.
 		/// </summary>
-		public long ToDBStorageType()                   { return (long)Math.Floor( (double)(decimal)( (Decimal4)this * 10000m + 0.0001m ) ); }
+		public long ToDBStorageType()                   { return (long)Math.Floor( (double)( this * 10000m + 0.0001m ) ); }
 
 		/// <summary>
 		/// Reverse of ToDBStorageType; 12345 reads back as 1.2345 with no rounding.
@@ -117,8 +117,8 @@ namespace Midetia.Types
 
 		public static Decimal4 ParseInvariant( string text )
 		{
-			var result = new Decimal4( DecimalType.Parse( text, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign,
-					System.Globalization.CultureInfo.InvariantCulture ) );
+			var result = new Decimal4( DecimalType.Parse( text, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign,
+					CultureInfo.InvariantCulture ) );
 			result.Normalize();
 			return result;
 		}
@@ -306,7 +306,8 @@ namespace Midetia.Types
 		}
 
 		/// <summary>
-		/// Uses the current culture and rounds to four places, unlike ParseInvariant.
+		/// Uses the current culture and NumberStyles.Number (group separators and surrounding white
+		/// space allowed), unlike ParseInvariant; both round to four places.
 		/// </summary>
 		public static Decimal4 Parse( string arg )
 		{

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using DecimalType = System.Decimal;
 
 namespace Midetia.Types
@@ -9,7 +10,7 @@ namespace Midetia.Types
 	/// </summary>
 	public class Decimal4Converter : DecimalConverter
 	{
-		public override object ConvertFrom( ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value ) 
+		public override object ConvertFrom( ITypeDescriptorContext context, CultureInfo culture, object value ) 
 		{
 			DecimalType decimalValue;
 

@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
-using NHibernate;
-using SqlType = NHibernate.SqlTypes.SqlType;
-using UserType = NHibernate.UserTypes.IUserType;
+using System.Globalization;
 using DecimalType = System.Decimal;
 
 namespace Midetia.Types
@@ -12,7 +10,7 @@ namespace Midetia.Types
 	/// </summary>
 	public class Decimal2Converter : DecimalConverter
 	{
-		public override object ConvertFrom( ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value ) 
+		public override object ConvertFrom( ITypeDescriptorContext context, CultureInfo culture, object value ) 
 		{
 			DecimalType decimalValue;
 
