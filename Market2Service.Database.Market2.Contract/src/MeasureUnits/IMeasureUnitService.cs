@@ -5,10 +5,7 @@ namespace Market2Service.Database.Market2.Contract.MeasureUnits
 {
     public interface IMeasureUnitService
     {
-        /// <summary>
-        /// Despite the parameter name, this is a measure unit id.
-        /// </summary>
-        MeasureUnit GetMeasureUnitById(ulong vatRateId);
+        MeasureUnit GetMeasureUnitById(ulong measureUnitId);
 
         /// <summary>
         /// Returns cached data, which may lag behind changes in the database.
