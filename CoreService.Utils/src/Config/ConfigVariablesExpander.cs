@@ -28,8 +28,7 @@ namespace CoreService.Utils.Config
             bool noneMatched;
             do
             {
-                // This flag means "no expander matched in this pass". The loop exits only when it
-                // stays true.
+                // The loop exits only after a pass in which no expander matched.
                 noneMatched = true;
 
                 foreach (var typeExpander in _typeExpanders)
